@@ -1,0 +1,59 @@
+using Atualizador.BD;
+using Atualizador.BD.Daos;
+using Atualizador.Excecoes;
+using Atualizador.Objetos;
+using Atualizador.Utils;
+
+namespace Atualizador.BD.Servicos
+{
+    public class ParametroService
+    {
+        public Parametro Obter(int id, bool parametroManager)
+        {
+            if (parametroManager)
+            {
+                return new DaoParametroManager().Obter(id);
+            }
+            else
+            {
+                return new DaoParametroPaf().Obter(id);
+            }
+        }
+
+        public Parametro ObterVersao()
+        {
+            Parametro versao = new Parametro(5, "");
+
+            try
+            {
+                versao = Obter(5, true);
+            }
+            catch (InexistenteException)
+            {
+                versao.valor = new VendaService().ObterVersaoApp();
+                Salvar(versao, true);
+                versao = Obter(5, true);
+            }
+
+            versao.valor = Funcoes.ObterVersaoResumida(versao.valor);
+            return versao;
+        }
+
+        public void Salvar(Parametro parametro, bool criar = false)
+        {
+            new DaoParametroManager().Salvar(parametro, criar);
+        }
+
+        public void ValidarConvenioECF(ref bool convenioNfe)
+        {
+            Parametro parametro = Obter(129, false);
+            convenioNfe = parametro.GetValorBooleano("N");
+            bool convenioECF = parametro.GetValorBooleano("E");
+
+            if (convenioECF)
+            {
+                throw new ValidacaoException(Mensagem.MSG_ERRO_CONVENIO_ECF);
+            }
+        }
+    }
+}

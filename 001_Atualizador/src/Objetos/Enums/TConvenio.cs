@@ -1,0 +1,10 @@
+namespace Atualizador.Objetos.Enums
+{
+    public enum TConvenio
+    {
+        ECF,
+        NFCE,
+        NFE,
+        SAT
+    }
+}

@@ -1,0 +1,9 @@
+namespace Atualizador.Objetos
+{
+    /// <summary>
+    /// Entidade que realiza o mapeamento da tabela IMPRESSORA
+    /// </summary>
+    public class Impressora
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Atualizador.Objetos
+{
+    /// <summary>
+    /// Entidade de mapeamento da tabela SerieDocumento
+    /// </summary>
+    public class SerieDocumento
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Atualizador.Objetos
+{
+    public enum TSat
+    {
+        BEMATECH,
+        DIMEP, 
+        ELGIN,
+        TANCA,
+        EVLEVIA
+    }
+}

@@ -1,0 +1,10 @@
+namespace Atualizador.Objetos
+{
+    public enum TSolucao
+    {
+        SAT,
+        NFCE,
+        NFE,
+        NENHUM
+    }
+}

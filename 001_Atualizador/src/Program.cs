@@ -1,0 +1,21 @@
+using Atualizador.Formularios;
+
+using System;
+using System.Windows.Forms;
+
+namespace Atualizador
+{
+	static class Program
+	{
+		/// <summary>
+		/// Ponto de entrada principal para o aplicativo.
+		/// </summary>
+		[STAThread]
+		static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(new frmAtualizador());
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace QuadeNo.Objetos.Enums {
+    public enum TViaImpressao {
+        TODOS,
+        CONSUMIDOR,
+        ESTABELECIMENTO
+    }
+}
