@@ -14,6 +14,10 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.IO;
+using Atualizador.BD;
+using Atualizador.Objetos;
+using Atualizador.Objetos.Vos;
+using Utils = Atualizador.Utils.Funcoes;
 
 namespace ManagerSkin
 {

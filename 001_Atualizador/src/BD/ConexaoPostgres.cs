@@ -38,7 +38,7 @@ namespace Atualizador.BD
             }
             catch (NpgsqlException e)
             {
-                if ("28P01".Equals(e.Code))
+                if ("28P01".Equals((e as PostgresException)?.SqlState))
                 {
                     throw new AutenticacaoException("Dados para conexão inválidos!");
                 }

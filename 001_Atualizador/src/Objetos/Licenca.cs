@@ -55,7 +55,7 @@ namespace Atualizador.Objetos
 
             pdv.equipamento = new Equipamento();
 
-            pdv.equipamento.fabricante = TSat.IDBRASIL.ToString();
+            pdv.equipamento.fabricante = TSat.EVLEVIA.ToString();
             pdv.equipamento.modelo = "SERVICE";
         }
 

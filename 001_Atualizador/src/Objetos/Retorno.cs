@@ -44,7 +44,7 @@ namespace Atualizador.Objetos
         /// <returns>Retorna true caso a chamada tenha sido realizada com sucesso</returns>
         public bool ValidarSucessoRetorno()
         {
-            return codigo == (int)TRetorno.SUCESSO;
+            return codigo == Utils.Constantes.COD_SUCESSO;
         }
     }
 }

@@ -7,12 +7,23 @@ namespace Atualizador.Objetos
         public List<ResolucaoSkin> resolucoes;
         public List<CorSkin> cores;
         public List<ArquivoSkin> arquivos;
+        public List<ArquivoSkin> arquivosUniversais;
 
         public Skin()
         {
             AddResolucoes();
             AddCores();
             AddArquivos();
+        }
+
+        /// <summary>
+        /// Separa o arquivo da resolução UNIVERSAL (30_INFO_ADICIONAL.jpg), usado só com a tela de informações adicionais,
+        /// dos arquivos 01 a 11 das demais resoluções
+        /// </summary>
+        public Skin(bool infoAdicional) : this()
+        {
+            arquivosUniversais = arquivos.FindAll(arquivo => infoAdicional && arquivo.id == 30);
+            arquivos.RemoveAll(arquivo => arquivo.id == 30);
         }
 
         public void AddResolucoes()

@@ -237,7 +237,7 @@ namespace QuadeNo.Impressoes
 
 				// This changes the caller's customer object, so the notice also appears on the
 				// second copy.
-				if (AmbienteEmissao.HOMOLOGACAO.Equals(impressao.venda.ambienteEmissao) && impressao.venda.cliente != null)
+				if (Constantes.AMBIENTE_HOMOLOGACAO.Equals(impressao.venda.ambienteEmissao) && impressao.venda.cliente != null)
 				{
 					impressao.venda.cliente.nomeRazao = "NF-E EMITIDA EM AMBIENTE DE HOMOLOGACAO - SEM VALOR FISCAL";
 				}
@@ -282,7 +282,7 @@ namespace QuadeNo.Impressoes
 				Boolean viaCliente = !TViaImpressao.ESTABELECIMENTO.Equals(impressao.venda.viaImpressao);
 				this.nomeArquivoPdf = $"NFCE_CANC_{(viaCliente ? "CLIENTE" : "ESTABELECIMENTO")}_{impressao.venda.serieDocumento.numero.ToString().PadLeft(10, '0')}.PDF";
 
-				if (AmbienteEmissao.HOMOLOGACAO.Equals(impressao.venda.ambienteEmissao) && impressao.venda.cliente != null)
+				if (Constantes.AMBIENTE_HOMOLOGACAO.Equals(impressao.venda.ambienteEmissao) && impressao.venda.cliente != null)
 				{
 					impressao.venda.cliente.nomeRazao = "NF-E EMITIDA EM AMBIENTE DE HOMOLOGACAO - SEM VALOR FISCAL";
 				}

@@ -125,6 +125,18 @@ namespace QuadeNo.Impressoes
 		}
 
 		/// <summary>
+		/// Copies the byte array to a CoTaskMem buffer and sends it in a single WritePrinter call.
+		/// </summary>
+		public static bool SendBytesToPrinter(string szPrinterName, byte[] bytes)
+		{
+			IntPtr pBytes = Marshal.AllocCoTaskMem(bytes.Length);
+			Marshal.Copy(bytes, 0, pBytes, bytes.Length);
+			bool bSuccess = SendBytesToPrinter(szPrinterName, pBytes, bytes.Length);
+			Marshal.FreeCoTaskMem(pBytes);
+			return bSuccess;
+		}
+
+		/// <summary>
 		/// Reads the whole file into memory, copies it to a CoTaskMem buffer and sends it in a
 		/// single WritePrinter call. Convert.ToInt32 throws OverflowException for files larger than
 		/// Int32.MaxValue bytes, before any unmanaged memory is allocated.

@@ -24,7 +24,7 @@ namespace DrabeTo
 			Venda venda = new Venda();
 			venda.itens = new List<VendaItem>();
 			venda.financeiro = new List<VendaFinanceiro>();
-			venda.ambienteEmissao = DrabeTo.Objetos.Enums.TAmbiente.HOMOLOGACAO;
+			venda.ambienteEmissao = Constantes.AMBIENTE_HOMOLOGACAO;
 
 			VendaItem item = new VendaItem();
 			item.codigo = "123456789";
@@ -104,7 +104,7 @@ namespace DrabeTo
 			v.nomeVendedor = "VENDEDOR EXEMPLO";
 			v.fonteTributos = "IBPT";
 			v.numeroCFe = 789654;
-			v.ambienteEmissao = DrabeTo.Objetos.Enums.TAmbiente.HOMOLOGACAO;
+			v.ambienteEmissao = Constantes.AMBIENTE_HOMOLOGACAO;
 
 			VendaItem item;
 

@@ -11,6 +11,7 @@ using DrabeTo.Objetos.Enums;
 using DrabeTo.Utils;
 using System.Linq;
 using System.Text;
+using ElginHelper = QuadeNo.Impressoes.RawPrinterHelper;
 
 namespace DrabeTo.Impressoes
 {

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Printing;
+using QuadeNo.Impressoes;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;

@@ -97,7 +97,7 @@ namespace DrabeTo.Utils
         /// <param name="valor"></param>
         /// <param name="utilizarSepararMilhares"></param>
         /// <returns></returns>
-        public static string FormatarValorMonetario(decimal valor, bool utilizarSepararMilhares = false)
+        public static string FormatarValorMonetario(this decimal valor, bool utilizarSepararMilhares = false)
         {
             string valorMoeda = string.Format(CultureInfo.GetCultureInfo("pt-BR"), "{0:C}", valor);
             if (!utilizarSepararMilhares)
@@ -183,7 +183,7 @@ namespace DrabeTo.Utils
         /// </summary>
         /// <param name="item"></param>
         /// <returns></returns>
-        public static string GetDescricaoEnum(Enum item)
+        public static string GetDescricaoEnum(this Enum item)
         {
             Type type = item.GetType();
             object[] list = type.GetField(item.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
@@ -262,7 +262,7 @@ namespace DrabeTo.Utils
         /// <param name="numeroColunas"></param>
         /// <param name="quebraLinha"></param>
         /// <returns></returns>
-        public static string FormatarLinha(string linha, TAlinhamento alinhamento, int numeroColunas, bool quebraLinha = false)
+        public static string FormatarLinha(this string linha, TAlinhamento alinhamento, int numeroColunas, bool quebraLinha = false)
         {
             if (numeroColunas.Equals(linha.Length))
                 return $"{linha}{(quebraLinha ? "\r\n" : string.Empty)}";
@@ -320,7 +320,7 @@ namespace DrabeTo.Utils
         /// <param name="colunasDocumento"></param>
         /// <param name="quebraLinha"></param>
         /// <returns></returns>
-        public static string AlinharEsquerda(string linha, int colunasDocumento, bool quebraLinha = false)
+        public static string AlinharEsquerda(this string linha, int colunasDocumento, bool quebraLinha = false)
         {
             return FormatarLinha(linha, TAlinhamento.ESQUERDA, colunasDocumento, quebraLinha);
         }

@@ -1,0 +1,54 @@
+/*
+ * Prints a LocalReport on a named printer through System.Drawing.Printing. The report is rendered
+ * once as an image in OnBeginPrint, and each page draws the next slice of it, scaled to the page's
+ * margin width, until the whole image has been printed.
+ */
+using Microsoft.Reporting.WinForms;
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+
+namespace QuadeNo.Impressoes
+{
+	public class ReportPrintDocument : PrintDocument
+	{
+		private readonly LocalReport relatorio;
+		private Image imagem;
+		private int topo;
+
+		public ReportPrintDocument(LocalReport relatorio, string impressora)
+		{
+			this.relatorio = relatorio;
+			this.PrinterSettings.PrinterName = impressora;
+		}
+
+		protected override void OnBeginPrint(PrintEventArgs e)
+		{
+			base.OnBeginPrint(e);
+			Byte[] bytes = this.relatorio.Render("Image", null, out String mimeType, out String encoding, out String extensao, out String[] streams, out Warning[] warnings);
+			this.imagem = Image.FromStream(new MemoryStream(bytes));
+			this.topo = 0;
+		}
+
+		protected override void OnPrintPage(PrintPageEventArgs e)
+		{
+			base.OnPrintPage(e);
+			Rectangle area = e.MarginBounds;
+			float escala = (float)area.Width / this.imagem.Width;
+			int alturaFatia = Math.Min((int)(area.Height / escala), this.imagem.Height - this.topo);
+
+			e.Graphics.DrawImage(this.imagem, new RectangleF(area.Left, area.Top, area.Width, alturaFatia * escala),
+				new RectangleF(0, this.topo, this.imagem.Width, alturaFatia), GraphicsUnit.Pixel);
+
+			this.topo += alturaFatia;
+			e.HasMorePages = this.topo < this.imagem.Height;
+		}
+
+		protected override void OnEndPrint(PrintEventArgs e)
+		{
+			base.OnEndPrint(e);
+			this.imagem?.Dispose();
+		}
+	}
+}
