@@ -8,6 +8,11 @@ cd "$(dirname "$0")/.."
 service postgresql start >/dev/null
 su postgres -c "psql -qc \"ALTER USER postgres PASSWORD 'postgres'\"" >/dev/null
 
+# The server writes the updater's backups into folders that the updater creates, so it runs as root.
+if ! grep -q '^FBRunUser=root' /etc/init.d/firebird3.0; then
+    sed -i 's/^FBRunUser=.*/FBRunUser=root/' /etc/init.d/firebird3.0
+    service firebird3.0 stop >/dev/null || true
+fi
 service firebird3.0 start >/dev/null
 sleep 1
 # The package sets a random SYSDBA password; the programs and tests use masterkey.

@@ -163,7 +163,7 @@ namespace ManagerSkin
                                 continue;
                             }
 
-                            Image imagem = Image.FromFile(caminhoArquivo);
+                            Image imagem = Image.FromFile(caminhoArquivo.Replace('\\', Path.DirectorySeparatorChar));
                             // The color, resolution and file ids fill the VALUES list in that
                             // column order. The image goes in as the @Imagem parameter, re-encoded
                             // as JPEG whatever its source format.

@@ -37,7 +37,7 @@ namespace Atualizador.BD
                 {
                     throw new AutenticacaoException("Dados para conexão inválidos!");
                 }
-                else if (335544375.Equals(e.ErrorCode))
+                else if (335544344.Equals(e.ErrorCode))
                 {
                     throw new AutenticacaoException("Caminho do banco de dados do QUADATOR inválido!");
                 }
@@ -110,7 +110,7 @@ namespace Atualizador.BD
 
                 FbBackup backup = new FbBackup();
                 backup.ConnectionString = conexaoString;
-                backup.BackupFiles.Add(new FbBackupFile(string.Format(@"{0}QUADATOR.fbk", diretorio), null));
+                backup.BackupFiles.Add(new FbBackupFile(string.Format(@"{0}QUADATOR.fbk", diretorio).Replace('\\', System.IO.Path.DirectorySeparatorChar), null));
                 backup.Verbose = true;
                 backup.Options = FbBackupFlags.IgnoreLimbo;
                 backup.Execute();

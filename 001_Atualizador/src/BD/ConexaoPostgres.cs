@@ -89,7 +89,7 @@ namespace Atualizador.BD
 
                 string arquivoBackup = string.Format(@"{0}MANAGER.backup", diretorio);
                 string usuarioArgumento = (usuario ?? "").Replace("\"", "");
-                string argumentosBackup = string.Format(@"-ibv -Z3 -f ""{0}"" -Fc -h {1} -U ""{2}"" -p {3} BDEvleVia", arquivoBackup, "127.0.0.1", usuarioArgumento, porta);
+                string argumentosBackup = string.Format(@"-bv -Z3 -f ""{0}"" -Fc -h {1} -U ""{2}"" -p {3} BDEvleVia", arquivoBackup, "127.0.0.1", usuarioArgumento, porta);
 
                 Process processoBackup = new Process()
                 {

@@ -10,7 +10,7 @@ namespace Atualizador.Utils
         public const string CONVENIO_NFE = "N";
         public const string CONVENIO_SAT = "S";
         public const int COD_ERRO = 2;
-        public const int COD_EX_CAMINHO_BANCO_INVALIDO_FIREBIRD = 335544375;
+        public const int COD_EX_CAMINHO_BANCO_INVALIDO_FIREBIRD = 335544344;
         public const string COD_EX_USUARIO_SENHA_INVALIDOS_POSTGRES = "28P01";
         public const int COD_EX_USUARIO_SENHA_INVALIDOS_FIREBIRD = 335544472;
         public const int COD_EX_PORTA_INVALIDA = -2147467259;

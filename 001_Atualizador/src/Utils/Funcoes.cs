@@ -558,7 +558,7 @@ namespace Atualizador.Utils
                     string temppath = Path.Combine(diretorioDestino, subDiretorio.Name);
                     if (!Directory.Exists(temppath))
                     {
-                        CopiarDiretorio(subDiretorio.FullName, temppath, ignorarErros, true, habilitarLog);
+                        CopiarDiretorio(subDiretorio.FullName, temppath, habilitarLog, true, ignorarErros);
                     }
                 }
                 #endregion

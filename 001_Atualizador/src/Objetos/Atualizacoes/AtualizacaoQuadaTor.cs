@@ -244,7 +244,7 @@ namespace Atualizador.Objetos.Atualizacoes
                             {
                                 if (arquivoSkin.arquivo == "30_INFO_ADICIONAL.jpg" && resolucaoSkin.resolucao == "UNIVERSAL")
                                 {
-                                    Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo));
+                                    Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo).Replace('\\', Path.DirectorySeparatorChar));
                                     string sql = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", corSkin.id, resolucaoSkin.id, arquivoSkin.id);
                                     ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Atualizador.Utils.Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
@@ -254,7 +254,7 @@ namespace Atualizador.Objetos.Atualizacoes
                                 }
                                 else if (arquivoSkin.arquivo != "30_INFO_ADICIONAL.jpg" && resolucaoSkin.resolucao != "UNIVERSAL")
                                 {
-                                    Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo));
+                                    Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo).Replace('\\', Path.DirectorySeparatorChar));
                                     string sql = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", corSkin.id, resolucaoSkin.id, arquivoSkin.id);
                                     ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Atualizador.Utils.Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
@@ -307,8 +307,6 @@ namespace Atualizador.Objetos.Atualizacoes
         }
         private void IniciarPararServicoFireBirdWindows(Boolean pararServico)
         {
-            Atualizador.Utils.Funcoes.ObterVersaoPostgres();
-
             string nomeServico = "FirebirdGuardianDefaultInstance";
             string nomeServico2 = "FirebirdServerDefaultInstance";
 
