@@ -121,7 +121,7 @@ namespace ManagerSkin
         {
             String caminhoBanco = txbDiretorioBanco.Text.Trim();
             Utils.ValidarContraBarraDiretorio(ref caminhoBanco);
-            return String.Format("{0}QUADATOR.FDB", caminhoBanco);
+            return String.Format("{0}QUADATOR.FDB", caminhoBanco).Replace('\\', Path.DirectorySeparatorChar);
         }
 
         /// <summary>
