@@ -212,7 +212,8 @@ namespace Microsoft.Reporting.WinForms
                 foreach (object linha in Linhas(fonte.Value))
                 {
                     PropertyDescriptorCollection propriedades = TypeDescriptor.GetProperties(linha);
-                    linhas.Add(string.Join("  ", campos.Select(c => string.Format("{0}: {1}", c, propriedades[c]?.GetValue(linha)))));
+                    linhas.AddRange(campos.Select(c => string.Format("{0}: {1}", c, propriedades[c]?.GetValue(linha))));
+                    linhas.Add(string.Empty);
                 }
             }
         }

@@ -214,7 +214,7 @@ namespace QuadeNo.Impressoes
 		private void DemoSubreportProcessingEventHandler(object sender, SubreportProcessingEventArgs e)
 		{
 			e.DataSources.Add(new ReportDataSource("EmpresaDataSet", this.EmpresaBindingSource));
-			e.DataSources.Add(new ReportDataSource("ItemDataSet", this.ItemBindingSource));
+			e.DataSources.Add(new ReportDataSource("ItemDataSet", this.VendaItemBindingSource));
 			e.DataSources.Add(new ReportDataSource("VendaDataSet", this.VendaBindingSource));
 			e.DataSources.Add(new ReportDataSource("FinanceiroDataSet", this.FinanceiroBindingSource));
 			e.DataSources.Add(new ReportDataSource("ClienteDataSet", this.ClienteBindingSource));
@@ -321,7 +321,7 @@ namespace QuadeNo.Impressoes
 			reportViewer.LocalReport.SetParameters(new ReportParameter("viaConsumidor", viaCliente ? "true" : "false"));
 			reportViewer.LocalReport.SetParameters(new ReportParameter("qrCode", qrCodeNfce));
 			reportViewer.LocalReport.SetParameters(new ReportParameter("mensagemTributos", FormatarTributos()));
-			reportViewer.LocalReport.SetParameters(new ReportParameter("valorDesonerado", impressao.venda.valorDesonerado > 0 ? $"Valor total ICMS desonerado:  R$ {Funcoes.FormatarValorMonetario(impressao.venda.valorDesonerado, false)}" : ""));
+			reportViewer.LocalReport.SetParameters(new ReportParameter("valorDesonerado", impressao.venda.valorDesonerado > 0 ? $"Valor total ICMS desonerado:  {Funcoes.FormatarValorMonetario(impressao.venda.valorDesonerado, false)}" : ""));
 		}
 
 		private void DefinirParametrosNfceCancelamento(Impressao impressao, Boolean viaCliente)
@@ -334,9 +334,9 @@ namespace QuadeNo.Impressoes
 			reportViewer.LocalReport.SetParameters(new ReportParameter("qrCode", qrCodeNfce));
 		}
 
-		private String FormatarTributos() => $"Valor aproximado dos tributos - Federal: R$ {Funcoes.FormatarValorMonetario(this.totalTributosFederal, false)}   " +
-											    $"Estadual: R$ {Funcoes.FormatarValorMonetario(this.totalTributosEstadual, false)}   " +
-											    $"Municipal: R$ {Funcoes.FormatarValorMonetario(this.totalTributosMunicipal, false)}";
+		private String FormatarTributos() => $"Valor aproximado dos tributos - Federal: {Funcoes.FormatarValorMonetario(this.totalTributosFederal, false)}   " +
+											    $"Estadual: {Funcoes.FormatarValorMonetario(this.totalTributosEstadual, false)}   " +
+											    $"Municipal: {Funcoes.FormatarValorMonetario(this.totalTributosMunicipal, false)}";
 
 		/// <summary>
 		/// Returns only the items that are not cancelled and, along the way, updates the running
@@ -592,8 +592,7 @@ namespace QuadeNo.Impressoes
 		private ReportViewer reportViewer;
 		private BindingSource EmpresaBindingSource;
 		/// <summary>
-		/// Holds the filtered item list for the main report's ItemDataSet, while ItemBindingSource
-		/// is the one given to subreports.
+		/// Holds the filtered item list for the ItemDataSet of the main report and of its subreports.
 		/// </summary>
 		private BindingSource VendaItemBindingSource;
 		private BindingSource VendaBindingSource;
