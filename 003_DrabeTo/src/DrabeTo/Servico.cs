@@ -63,6 +63,9 @@ namespace DrabeTo
 			venda.nomeOperador = "EMPRESA EXEMPLO";
 			venda.valorTotalAutorizado = 20.00M;
 			venda.chaveAutorizacao = "99999999999999999999999999999999999999999999";
+			venda.token = "000001";
+			venda.dataHoraEmissao = DateTime.Now;
+			venda.formaEmissao = Constantes.FORMA_EMISSAO_NORMAL;
 
 			return venda;
 		}

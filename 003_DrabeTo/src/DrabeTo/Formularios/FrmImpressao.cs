@@ -301,7 +301,7 @@ namespace DrabeTo.Formularios
                                 pos += imagem.Height + 65;
                                 e.Graphics.DrawString(this.conteudoImpressao[this.conteudoImpressao.Count - 2].conteudo, this.conteudoImpressao[this.conteudoImpressao.Count - 2].fonte, brush, new RectangleF(0, pos, print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
                                 pos += 10;
-                                e.Graphics.DrawString(this.conteudoImpressao[this.conteudoImpressao.Count - 1].conteudo, this.conteudoImpressao[this.conteudoImpressao.Count - 2].fonte, brush, new RectangleF(0, pos, print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
+                                e.Graphics.DrawString(this.conteudoImpressao[this.conteudoImpressao.Count - 1].conteudo, this.conteudoImpressao[this.conteudoImpressao.Count - 1].fonte, brush, new RectangleF(0, pos, print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
                                 pos += 15;
                                 e.Graphics.DrawImage(this.imagemCodigoBarras, 0, pos);
                                 e.Graphics.DrawImage(imagem, 50, pos + 45);

@@ -100,7 +100,7 @@ namespace DrabeTo.Impressoes
         private void ValidarRetorno(string jsonRetorno)
         {
             var retorno = JsonConvert.DeserializeObject<Retorno>(jsonRetorno);
-            if (retorno.ValidarSucessoRetorno())
+            if (!retorno.ValidarSucessoRetorno())
             {
                 log.Error(string.Format("Falha no processamento no GerenciadorPdf, {0}", retorno.mensagem));
             }

@@ -59,7 +59,7 @@ namespace DrabeTo.Impressoes
         protected override void CortarPapel()
         {
             string II = "<confgui>P</confgui>";
-            string PPMY = "<sl>01<sl><gui></gui>";
+            string PPMY = "<sl>01</sl><gui></gui>";
             AnalisarRetorno(iImprimirTexto_DUAL_DarumaFramework(II, 0));
             AnalisarRetorno(iImprimirTexto_DUAL_DarumaFramework(PPMY, 0));
         }

@@ -70,7 +70,7 @@ namespace DrabeTo.Impressoes
             Imprimir(Funcoes.ObterInformacaoDanfeCancelamento(colunasDocumento), true);
             ImprimirDadosFiscaisDanfeCancelamento(impressao);
             ImprimirCliente(impressao.venda, true, false);
-            GerarQRCODENFCe(impressao);
+            ImprimirQRCODE(GerarQRCODENFCe(impressao), 4, 191);
         }
 
         public override void ImprimirCancelamento(Impressao impressao)

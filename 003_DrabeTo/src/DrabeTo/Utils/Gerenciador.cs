@@ -23,7 +23,7 @@ namespace DrabeTo.Utils
         {
             if (monitoraImpressao == null)
             {
-                monitoraImpressao = new Thread(ValidarFila);
+                monitoraImpressao = new Thread(ValidarFila) { IsBackground = true };
                 filaImpressao = new List<TipoImpressao>();
             }
 
