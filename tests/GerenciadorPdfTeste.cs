@@ -22,7 +22,7 @@ namespace Testes
                 dadosImpressora = new { fabricante = impressora, impressaoSpool = true, impressaoA4 = true, impressaoPdf = diretorioPdf != null, diretorioPdf },
                 detalhamento = new
                 {
-                    empresa = new { razaoSocial = "EMPRESA EXEMPLO LTDA", nomeFantasia = "EMPRESA EXEMPLO", cnpj = "11222333000181", telefone = "4430001000", endereco = "Avenida Exemplo" },
+                    empresa = new { razaoSocial = "EMPRESA EXEMPLO LTDA", nomeFantasia = "EMPRESA EXEMPLO", cnpj = "11222333000181", telefone = "4430001000", endereco = "Avenida Exemplo", numero = "100", complemento = "Sala 10", bairro = "Centro", cidade = new { nome = "Maringá", uf = "PR" } },
                     urlSefaz = "http://sefaz.example/nfce",
                     urlSefazConsulta = "http://sefaz.example/consulta",
                     numeroSerie = "900003726",
