@@ -104,7 +104,7 @@ namespace Testes
                 else if (backEnd == "SPOOLER")
                     Esperar(() => Directory.Exists(cups) && Directory.GetFiles(cups).Length > pdfsCups, () => backEnd);
                 else
-                    Esperar(() => Ler(arquivo).Contains(esperado) && (backEnd == "ELGIN" ? Ler(arquivo).Contains("\u001dV") : Ler(arquivo).Contains(backEnd == "DARUMA" ? "<gui>" : "[GUILHOTINA]")), () => backEnd + ": " + Ler(arquivo));
+                    Esperar(() => Ler(arquivo).Contains(esperado) && (backEnd == "ELGIN" ? Ler(arquivo).Contains("\u001dV") : Ler(arquivo).Contains(backEnd == "DARUMA" ? "<sl>01</sl><gui></gui>" : "[GUILHOTINA]")), () => backEnd + ": " + Ler(arquivo));
 
                 foreach (string pdf in Directory.GetFiles(pdfs))
                     File.Delete(pdf);
