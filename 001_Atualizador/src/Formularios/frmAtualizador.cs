@@ -212,8 +212,7 @@ namespace Atualizador.Formularios
             }
 
             Configuracao configuracao = new Configuracao(diretorioAplicacao + Constantes.NOME_ID_MANAGER);
-            int numeroConcentrador;
-            int.TryParse(new ParametroService().Obter(Constantes.PARAMETRO_NUMERO_PDV_CONCENTRADOR, true).valor, out numeroConcentrador);
+            int numeroConcentrador = new ParametroService().Obter(Constantes.PARAMETRO_NUMERO_PDV_CONCENTRADOR, true).GetValorInteiro();
 
             foreach (Pdv pdv in pdvs)
             {
