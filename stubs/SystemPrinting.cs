@@ -40,7 +40,6 @@ namespace System.Printing
         public PrintQueue(string nome)
         {
             FullName = nome;
-            Refresh();
         }
 
         public string FullName { get; }

@@ -46,14 +46,14 @@ namespace Testes
         /// <summary>BDEvleVia from its schema script, with one company, the given PDVs and the given SQL.</summary>
         public static void CriarBancoManager(string dados)
         {
-            using (var conexao = new NpgsqlConnection("Host=127.0.0.1;Username=postgres;Password=" + SenhaPostgres + ";Database=postgres;Pooling=false"))
+            using (var conexao = new NpgsqlConnection(StringPostgres("postgres")))
             {
                 conexao.Open();
                 new NpgsqlCommand("DROP DATABASE IF EXISTS \"BDEvleVia\" WITH (FORCE)", conexao).ExecuteNonQuery();
                 new NpgsqlCommand("CREATE DATABASE \"BDEvleVia\"", conexao).ExecuteNonQuery();
             }
 
-            using (var conexao = new NpgsqlConnection("Host=127.0.0.1;Username=postgres;Password=" + SenhaPostgres + ";Database=BDEvleVia;Pooling=false"))
+            using (var conexao = new NpgsqlConnection(StringPostgres("BDEvleVia")))
             {
                 conexao.Open();
                 new NpgsqlCommand(File.ReadAllText(Path.Combine(Raiz, "001_Atualizador", "banco", "BDEvleVia.sql")), conexao).ExecuteNonQuery();
@@ -63,9 +63,14 @@ namespace Testes
             NpgsqlConnection.ClearAllPools();
         }
 
+        private static string StringPostgres(string banco)
+        {
+            return "Host=127.0.0.1;Username=postgres;Password=" + SenhaPostgres + ";Database=" + banco + ";Pooling=false";
+        }
+
         public static object ConsultarManager(string sql)
         {
-            using (var conexao = new NpgsqlConnection("Host=127.0.0.1;Username=postgres;Password=" + SenhaPostgres + ";Database=BDEvleVia;Pooling=false"))
+            using (var conexao = new NpgsqlConnection(StringPostgres("BDEvleVia")))
             {
                 conexao.Open();
                 return new NpgsqlCommand(sql, conexao).ExecuteScalar();
