@@ -34,9 +34,11 @@ namespace Testes
         /// <summary>The update package lies beside the running program, here the test host.</summary>
         public void Dispose()
         {
-            foreach (string nome in new[] { "IDManager", "DrabeTo", "DrabeToCERTUTIL", "PAF", "SCRIPTS", "BKP_SOLUCAO_FISCAL" })
+            foreach (string nome in new[] { "IDManager", "IDManagerCERTUTIL", "DrabeTo", "DrabeToCERTUTIL", "PAF", "SCRIPTS", "BKP_SOLUCAO_FISCAL" })
                 if (Directory.Exists(Path.Combine(pacote, nome)))
                     Directory.Delete(Path.Combine(pacote, nome), true);
+            foreach (string nome in new[] { "bemasat.xml", "BemaSAT.dll" })
+                File.Delete(Path.Combine(pacote, nome));
         }
 
         private string Aplicacao(string caminho = "")
@@ -157,6 +159,35 @@ namespace Testes
             string configuracao = File.ReadAllText(Aplicacao("IDManager/IDSolucao.xml"));
             Assert.Contains("<bancoPorta>5432</bancoPorta>", configuracao);
             Assert.Contains("<logCaminho>/var/log/id</logCaminho>", configuracao);
+            Assert.Contains(Comandos(), c => c.StartsWith("InstallUtil") && c.EndsWith("DradaRen.exe"));
+            Assert.Contains("cmd> net start IDManager", Comandos());
+        }
+
+        [Fact]
+        public void AtualizaOIDManagerDaVersao51LevandoOSatAoSistema()
+        {
+            string sistema = Path.Combine(pasta, "system32");
+            Environment.SetEnvironmentVariable("DIRETORIO_SISTEMA", sistema);
+            Escrever(Path.Combine(pacote, "bemasat.xml"), "<config><Sistema><Porta>COM1</Porta></Sistema></config>");
+            Escrever(Path.Combine(pacote, "BemaSAT.dll"), "sat");
+            Escrever(Path.Combine(pacote, "IDManager", "IDManager.dll"), "nova versão");
+            Escrever(Path.Combine(pacote, "IDManagerCERTUTIL", "certutil.exe"), "certutil");
+            foreach (string versao in new[] { "5.2", "5.3", "5.4" })
+                Escrever(Path.Combine(pacote, "SCRIPTS", "MANAGER_" + versao + ".sql"), "INSERT INTO parametro VALUES (" + versao.Replace(".", "") + ", 'script');");
+            Escrever(Aplicacao("IDManager/Config/bemasat.xml"), @"<config><serial><port_name>\\.\COM7</port_name></serial></config>");
+
+            ConexaoFactory.CriarConexao("postgres", Ambiente.SenhaPostgres, 5432, "");
+            var manager = new AtualizacaoManager(Aplicacao());
+            manager.AtualizarArquivos("5.1", true);
+            manager.ExecutarScripts("5.1");
+            manager.PublicarServicoWindows();
+            manager.IniciarServicoWindows();
+
+            Assert.Equal("sat", File.ReadAllText(Path.Combine(sistema, "BemaSAT.dll")));
+            Assert.Contains("<Porta>COM7</Porta>", File.ReadAllText(Path.Combine(sistema, "bemasat.xml")));
+            Assert.Equal("nova versão", File.ReadAllText(Aplicacao("IDManager/IDManager.dll")));
+            Assert.Equal("certutil", File.ReadAllText(Aplicacao("IDManager/CERTUTIL/certutil.exe")));
+            Assert.Equal(3L, Ambiente.ConsultarManager("SELECT COUNT(*) FROM parametro WHERE id IN (52, 53, 54)"));
             Assert.Contains(Comandos(), c => c.StartsWith("InstallUtil") && c.EndsWith("DradaRen.exe"));
             Assert.Contains("cmd> net start IDManager", Comandos());
         }
