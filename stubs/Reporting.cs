@@ -1,6 +1,7 @@
 // Stand-in for Microsoft.Reporting.WinForms (the Report Viewer renderer). It does not lay out RDL:
-// it reads the embedded .rdlc for its parameters, data sets, fields and subreports, and renders
-// them as lines of text, to PDF or to a PNG image.
+// it reads the embedded .rdlc for its parameters, data sets, fields and subreports (with the
+// parameters that the layout hands each subreport), and renders them as lines of text, to PDF or
+// to a PNG image.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -175,14 +176,7 @@ namespace Microsoft.Reporting.WinForms
             XElement raiz = Definicao();
             var linhas = new List<string> { Path.GetFileNameWithoutExtension(recurso).Split('.').Last() };
 
-            foreach (XElement parametro in Elementos(raiz, "ReportParameter"))
-            {
-                string nome = (string)parametro.Attribute("Name");
-                string valor;
-                parametros.TryGetValue(nome, out valor);
-                linhas.Add(string.Format("{0}: {1}", Valor(parametro, "Prompt") ?? nome, DescreverValor(valor)));
-            }
-
+            AdicionarParametros(raiz, parametros, linhas);
             AdicionarDataSets(raiz, DataSources, linhas);
 
             foreach (XElement subrelatorio in Elementos(raiz, "Subreport"))
@@ -193,10 +187,22 @@ namespace Microsoft.Reporting.WinForms
                 SubreportProcessing?.Invoke(this, args);
                 linhas.Add(string.Empty);
                 linhas.Add(nome);
+                AdicionarParametros(definicaoSub, Elementos(subrelatorio, "Parameter").ToDictionary(p => (string)p.Attribute("Name"), p => Valor(p, "Value")), linhas);
                 AdicionarDataSets(definicaoSub, args.DataSources, linhas);
             }
 
             return linhas;
+        }
+
+        private static void AdicionarParametros(XElement raiz, IDictionary<string, string> valores, List<string> linhas)
+        {
+            foreach (XElement parametro in Elementos(raiz, "ReportParameter"))
+            {
+                string nome = (string)parametro.Attribute("Name");
+                string valor;
+                valores.TryGetValue(nome, out valor);
+                linhas.Add(string.Format("{0}: {1}", Valor(parametro, "Prompt") ?? nome, DescreverValor(valor)));
+            }
         }
 
         private static void AdicionarDataSets(XElement raiz, IEnumerable<ReportDataSource> fontes, List<string> linhas)

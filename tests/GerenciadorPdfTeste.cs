@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -110,6 +114,8 @@ namespace Testes
             string texto = Gerar(GerenciadorPdf.ImprimirPreVenda, impressao, "PV_ESTABELECIMENTO_0000000738.PDF");
             Assert.Equal(2, texto.Split(new[] { "descricao: PRODUTO EXEMPLO" }, StringSplitOptions.None).Length - 1);
             Assert.Equal(2, texto.Split(new[] { "totalLiquido: 56,00" }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("RltPreVendaVia\nviaConsumidor: true\n", texto);
+            Assert.Contains("RltPreVendaVia\nviaConsumidor: false\n", texto);
         }
 
         [Fact]
@@ -128,20 +134,63 @@ namespace Testes
             Assert.Contains("numeroSerie: 900003726", texto);
         }
 
-        [Fact]
-        public void ImprimeNaFilaDoCups()
+        /// <summary>Prints on the CUPS queue PDF and gives the ink's bounds on each page of the job, in hundredths of an inch.</summary>
+        private List<Rectangle> ImprimirNoPapel(Func<string, string> imprimir, JObject impressao)
         {
             string saida = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
-            int antes = Directory.Exists(saida) ? Directory.GetFiles(saida).Length : 0;
+            string[] antes = Directory.Exists(saida) ? Directory.GetFiles(saida) : new string[0];
 
-            var retorno = JsonConvert.DeserializeObject<QuadeNo.Objetos.Retorno>(GerenciadorPdf.ImprimirVenda(Impressao(null).ToString(), false));
-
-            Assert.Equal(1, retorno.codigo);
-            for (int i = 0; i < 100 && (!Directory.Exists(saida) || Directory.GetFiles(saida).Length == antes); i++)
+            Assert.Equal(1, JsonConvert.DeserializeObject<QuadeNo.Objetos.Retorno>(imprimir(impressao.ToString())).codigo);
+            string pdf = null;
+            for (int i = 0; i < 100 && (pdf == null || !Ambiente.Executar("pdfinfo", pdf).Contains("Pages:")); i++)
+            {
                 Thread.Sleep(200);
-            Assert.Equal(antes + 1, Directory.GetFiles(saida).Length);
+                pdf = Directory.Exists(saida) ? Directory.GetFiles(saida).Except(antes).FirstOrDefault() : null;
+            }
+            Assert.NotNull(pdf);
 
-            retorno = JsonConvert.DeserializeObject<QuadeNo.Objetos.Retorno>(GerenciadorPdf.ImprimirVenda(Impressao(null, "NAO_EXISTE").ToString(), false));
+            Ambiente.Executar("pdftoppm", "-r 100 -gray " + pdf + " " + Path.Combine(pasta, "pagina"));
+            var paginas = new List<Rectangle>();
+            foreach (string pgm in Directory.GetFiles(pasta, "pagina*.pgm").OrderBy(p => p))
+            {
+                byte[] dados = File.ReadAllBytes(pgm);
+                string[] tamanho = Encoding.ASCII.GetString(dados, 0, 20).Split('\n')[1].Split(' ');
+                int largura = int.Parse(tamanho[0]), altura = int.Parse(tamanho[1]), inicio = dados.Length - largura * altura;
+                int esquerda = largura, topo = altura, direita = 0, baixo = 0;
+                for (int y = 0; y < altura; y++)
+                    for (int x = 0; x < largura; x++)
+                        if (dados[inicio + y * largura + x] < 128)
+                        {
+                            esquerda = Math.Min(esquerda, x);
+                            topo = Math.Min(topo, y);
+                            direita = Math.Max(direita, x + 1);
+                            baixo = Math.Max(baixo, y + 1);
+                        }
+                paginas.Add(Rectangle.FromLTRB(esquerda, topo, direita, baixo));
+                File.Delete(pgm);
+            }
+            return paginas;
+        }
+
+        [Fact]
+        public void ImprimeNaFilaDoCupsDentroDasMargens()
+        {
+            PageSettings pagina = new PrintDocument { PrinterSettings = { PrinterName = "PDF" } }.DefaultPageSettings;
+            Rectangle margens = Rectangle.FromLTRB(pagina.Margins.Left, pagina.Margins.Top, pagina.PaperSize.Width - pagina.Margins.Right, pagina.PaperSize.Height - pagina.Margins.Bottom);
+            margens.Inflate(1, 1);
+
+            List<Rectangle> venda = ImprimirNoPapel(j => GerenciadorPdf.ImprimirVenda(j, false), Impressao(null));
+            Assert.All(venda, tinta => Assert.True(margens.Contains(tinta), tinta + " fora de " + margens));
+
+            JObject preVenda = Impressao(null);
+            preVenda["imprimeDuasVias"] = true;
+            foreach (JToken pagamento in preVenda["venda"]["financeiro"].ToList())
+                ((JArray)preVenda["venda"]["financeiro"]).Add(pagamento.DeepClone());
+            List<Rectangle> duasVias = ImprimirNoPapel(GerenciadorPdf.ImprimirPreVenda, preVenda);
+            Assert.Equal(2, duasVias.Count);
+            Assert.All(duasVias, tinta => Assert.True(margens.Contains(tinta), tinta + " fora de " + margens));
+
+            var retorno = JsonConvert.DeserializeObject<QuadeNo.Objetos.Retorno>(GerenciadorPdf.ImprimirVenda(Impressao(null, "NAO_EXISTE").ToString(), false));
             Assert.Equal(-1, retorno.codigo);
         }
 

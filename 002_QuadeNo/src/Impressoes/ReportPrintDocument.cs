@@ -38,8 +38,10 @@ namespace QuadeNo.Impressoes
 			float escala = (float)area.Width / this.imagem.Width;
 			int alturaFatia = Math.Min((int)(area.Height / escala), this.imagem.Height - this.topo);
 
-			e.Graphics.DrawImage(this.imagem, new RectangleF(area.Left, area.Top, area.Width, alturaFatia * escala),
-				new RectangleF(0, this.topo, this.imagem.Width, alturaFatia), GraphicsUnit.Pixel);
+			// Mono's printing surface misplaces a source rectangle given in pixels, so the slice is
+			// cut out first and drawn whole into the margins.
+			using (Bitmap fatia = ((Bitmap)this.imagem).Clone(new Rectangle(0, this.topo, this.imagem.Width, alturaFatia), this.imagem.PixelFormat))
+				e.Graphics.DrawImage(fatia, new RectangleF(area.Left, area.Top, area.Width, alturaFatia * escala));
 
 			this.topo += alturaFatia;
 			e.HasMorePages = this.topo < this.imagem.Height;
