@@ -195,6 +195,8 @@ namespace Testes
         [Fact]
         public void AtualizaODrabeTo()
         {
+            Assert.Throws<Exception>(() => new AtualizacaoPrinter(Aplicacao()).AtualizarArquivos("5.3", false));
+
             Escrever(Path.Combine(pacote, "DrabeTo", "DrabeTo.exe"), "novo");
             Escrever(Path.Combine(pacote, "DrabeToCERTUTIL", "certutil.exe"), "certutil");
 
@@ -217,7 +219,7 @@ namespace Testes
             Escrever(Path.Combine(pacote, "PAF", "QuadaTor.exe"), "novo");
             Escrever(Path.Combine(pacote, "PAF", "OPv.exe"), "opv");
             Escrever(Path.Combine(pacote, "SCRIPTS", "PAF_5.4.sql"), "INSERT INTO EN0600 VALUES (154, 'a') @ INSERT INTO EN0600 VALUES (155, 'b')");
-            Escrever(Aplicacao("QuadaTor.ini"), "[SOLUCAOFISCAL]\nIP_WEBSERVICE=servidor/idmanager\n");
+            Escrever(Aplicacao("QuadaTor.ini"), "; antes das secoes\nMODO=1\n[SOLUCAOFISCAL]\nIP_WEBSERVICE=servidor/idmanager\n");
 
             ConexaoFactory.CriarConexao("SYSDBA", Ambiente.SenhaFirebird, banco);
             var quadator = new AtualizacaoQuadator(Aplicacao());
@@ -232,6 +234,7 @@ namespace Testes
             Assert.False(File.Exists(Path.Combine(pacote, "PAF", "QuadaTor.exe")));
             Assert.Equal(2L, Ambiente.ConsultarQuadator(banco, "SELECT COUNT(*) FROM EN0600 WHERE A0600_01 IN (154, 155)"));
             Assert.Contains("IP_WEBSERVICE=servidor:9999", File.ReadAllText(Aplicacao("QuadaTor.ini")));
+            Assert.StartsWith("; antes das secoes\nMODO=1\n", File.ReadAllText(Aplicacao("QuadaTor.ini")));
             Assert.Contains("cmd> regsvr32 /s capicom.dll", Comandos());
             Assert.Contains("cmd> net start FirebirdServerDefaultInstance", Comandos());
         }
@@ -278,6 +281,9 @@ namespace Testes
             Assert.StartsWith("PGDMP", File.ReadAllText(Path.Combine(backup, "SOLUCAO_FISCAL", "MANAGER.backup")));
             Assert.True(new FileInfo(Path.Combine(backup, "PAF", "QUADATOR.fbk")).Length > 0);
             Assert.Equal("instalado", File.ReadAllText(Path.Combine(backup, "PAF", "QuadaTor.exe")));
+
+            ConexaoFactory.CriarConexao("postgres", "errada", 5432, Path.Combine(Ambiente.Raiz, "stubs", "windows"));
+            Assert.Throws<Exception>(() => ConexaoFactory.GetConexaoManager().GerarBackup());
         }
     }
 }

@@ -9,7 +9,7 @@
 #include <string.h>
 #include <sys/stat.h>
 
-#define CSIDL_SYSTEM 0x29
+#define CSIDL_SYSTEM 0x25
 #define MAX_PATH 260
 
 int SHGetSpecialFolderPath(void *janela, char *caminho, int pasta, int criar)

@@ -103,6 +103,10 @@ namespace Atualizador.BD
 
                 processoBackup.Start();
                 processoBackup.WaitForExit();
+                if (processoBackup.ExitCode != 0)
+                {
+                    throw new Exception(string.Format("pg_dump terminou com o código {0}", processoBackup.ExitCode));
+                }
                 processoBackup.Close();
             }
             catch(Exception e)

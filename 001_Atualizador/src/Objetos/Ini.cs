@@ -50,7 +50,7 @@ namespace Atualizador.Objetos
                     }
                     else
                     {
-                        sessao[txt.Substring(0, pos)] = txt.Substring(pos + 1);
+                        sessao[txt.Substring(0, pos).Trim()] = txt.Substring(pos + 1).Trim();
                     }
                     
                 }
@@ -74,11 +74,14 @@ namespace Atualizador.Objetos
 
             foreach (var chave in ini)
             {
-                if (string.IsNullOrWhiteSpace(chave.Key))
+                if (string.IsNullOrWhiteSpace(chave.Key) && chave.Value.Count == 0)
                     continue;
 
-                texto.Append(string.Format("[{0}]", chave.Key));
-                texto.AppendLine();
+                if (!string.IsNullOrWhiteSpace(chave.Key))
+                {
+                    texto.Append(string.Format("[{0}]", chave.Key));
+                    texto.AppendLine();
+                }
 
                 foreach (var secao in chave.Value)
                 {

@@ -300,7 +300,7 @@ namespace Atualizador.Utils
         {
             try
             {
-                return Convert.ToDecimal(versao.Replace(".", ","));
+                return Convert.ToDecimal(versao.Replace(".", ","), System.Globalization.CultureInfo.GetCultureInfo("pt-BR"));
             }
             catch (Exception)
             {
@@ -474,7 +474,7 @@ namespace Atualizador.Utils
                                 }
                                 catch (Exception ex)
                                 {
-                                    if (habilitarLog)
+                                    if (habilitarLog || contadorTentativa == 10)
                                     {
                                         throw new Exception(string.Format("Erro {0}.", ex.Message));
                                     }
@@ -485,7 +485,7 @@ namespace Atualizador.Utils
                         }
                     }
                 }
-                catch (Exception)
+                catch (DirectoryNotFoundException)
                 {
                 }
                 #endregion

@@ -11,7 +11,7 @@ namespace Atualizador.Utils
         public static string ObterSystemDiretorio()
         {
             StringBuilder folderSystem = new StringBuilder(260);
-            const int CSIDL_SYSTEM = 0x0029;
+            const int CSIDL_SYSTEM = 0x0025;
             SHGetSpecialFolderPath(IntPtr.Zero, folderSystem, CSIDL_SYSTEM, false);
             string diretorio = folderSystem.ToString();
             Funcoes.ValidarContraBarraDiretorio(ref diretorio);

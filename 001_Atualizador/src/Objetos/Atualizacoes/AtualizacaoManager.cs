@@ -37,8 +37,9 @@ namespace Atualizador.Objetos.Atualizacoes
 
                 xml.Save(arquivoConfig);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new Exception(String.Format("Falha ao atualizar o arquivo de configuração. {0}", ex.Message));
             }
         }
 

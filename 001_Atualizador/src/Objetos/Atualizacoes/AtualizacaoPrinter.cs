@@ -57,12 +57,15 @@ namespace Atualizador.Objetos.Atualizacoes
             {
                 foreach (String nomeValue in origem.GetValueNames())
                     destino.SetValue(nomeValue, origem.GetValue(nomeValue));
-
-                destino.Close();
             }
             catch(Exception ex)
             {
                 Console.WriteLine(String.Format("Falha ao AtualizarRegistro {0}", ex.Message));
+            }
+            finally
+            {
+                destino.Close();
+                origem?.Close();
             }
         }
     }

@@ -219,6 +219,7 @@ namespace Atualizador.Objetos.Atualizacoes
                         }
                         catch (Exception ex)
                         {
+                            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
                             throw new Exception(String.Format(" Ex: {0}", ex.Message));
                         }
                     }
@@ -247,6 +248,7 @@ namespace Atualizador.Objetos.Atualizacoes
                                     Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo).Replace('\\', Path.DirectorySeparatorChar));
                                     string sql = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", corSkin.id, resolucaoSkin.id, arquivoSkin.id);
                                     ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Atualizador.Utils.Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
+                                    imagem.Dispose();
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Executar(sql, parametroImagem);
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
@@ -257,6 +259,7 @@ namespace Atualizador.Objetos.Atualizacoes
                                     Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo).Replace('\\', Path.DirectorySeparatorChar));
                                     string sql = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", corSkin.id, resolucaoSkin.id, arquivoSkin.id);
                                     ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Atualizador.Utils.Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
+                                    imagem.Dispose();
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Executar(sql, parametroImagem);
                                     Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
@@ -294,6 +297,7 @@ namespace Atualizador.Objetos.Atualizacoes
             RealizarBackupApp("WSOPaf.jar", "WSOPaf");
             RealizarBackupApp("Configurador.exe", "Configurador");
             RealizarBackupApp("Integrador.exe", "Integrador");
+            RealizarBackupApp("IntegradorID.exe", "Integrador");
             RealizarBackupApp("NFE.exe", "NFE");
             RealizarBackupApp("ODav.exe", "ODav");
             RealizarBackupApp("OGestao.exe", "OGestao");
@@ -334,7 +338,8 @@ namespace Atualizador.Objetos.Atualizacoes
                 p.StandardInput.WriteLine(String.Format("net start {0}", nomeServico));
                 p.StandardInput.WriteLine(String.Format("net start {0}", nomeServico2));
             }
-            Thread.Sleep(1000);
+            p.StandardInput.Close();
+            p.WaitForExit();
             p.Close();
         }
 

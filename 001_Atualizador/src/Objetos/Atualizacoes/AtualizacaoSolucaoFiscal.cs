@@ -66,8 +66,8 @@ namespace Atualizador.Objetos.Atualizacoes
             string versaoPostgres = Funcoes.ObterVersaoPostgres();
 
             string strVersaoPostgres = Directory.Exists(string.Format(@"{0}\PostgreSQL", Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86)))
-                                       ? string.Format("postgresql-x64-{0}", versaoPostgres)
-                                       : string.Format("postgresql-{0}", versaoPostgres);
+                                       ? string.Format("postgresql-{0}", versaoPostgres)
+                                       : string.Format("postgresql-x64-{0}", versaoPostgres);
 
             Process processo = new Process()
             {
@@ -126,6 +126,7 @@ namespace Atualizador.Objetos.Atualizacoes
                     StartInfo = processInfo
                 };
                 processo.Start();
+                processo.StandardOutput.ReadToEnd();
                 processo.WaitForExit();
                 processo.Close();
             }
@@ -214,8 +215,7 @@ namespace Atualizador.Objetos.Atualizacoes
             }
             catch (Exception ex)
             {
-                if (habilitarLog)
-                    throw new Exception(string.Format("Falha durante a publicação do {0}. {1}", GetNomeServico(), ex.Message));
+                throw new Exception(string.Format("Falha durante a publicação do {0}. {1}", GetNomeServico(), ex.Message));
             }
         }
 
