@@ -92,6 +92,10 @@ namespace Testes
             Assert.Contains("qrCode: [imagem 140x140]", texto);
             Assert.Contains("mensagemTributos: Valor aproximado dos tributos - Federal: R$ 5,60 ", texto);
             Assert.DoesNotContain("R$ R$", texto);
+
+            File.Delete(Path.Combine(pasta, "NFCE_CLIENTE_0000000738.PDF"));
+            Directory.CreateDirectory(Path.Combine(pasta, "NFCE_CLIENTE_0000000738.PDF"));
+            Assert.Equal(-1, JsonConvert.DeserializeObject<QuadeNo.Objetos.Retorno>(GerenciadorPdf.ImprimirVenda(Impressao(pasta).ToString(), false)).codigo);
         }
 
         [Fact]
@@ -101,6 +105,13 @@ namespace Testes
             AssertRecibo(texto);
             Assert.Contains("totalBrutoItens: 56,00", texto);
             Assert.Contains("barCode: [imagem 280x33]", texto);
+
+            JObject comDesconto = Impressao(pasta);
+            comDesconto["venda"]["itens"][0]["valorDesconto"] = 1M;
+            var frm = new QuadeNo.Impressoes.FrmRelatorio();
+            frm.ImprimirSat(comDesconto.ToObject<QuadeNo.Objetos.Impressao>());
+            frm.ImprimirSat(comDesconto.ToObject<QuadeNo.Objetos.Impressao>());
+            Assert.Contains("totalAlteracaoItem: -2,00", TextoPdf(Path.Combine(pasta, "SAT_0000789654.PDF")));
         }
 
         [Fact]

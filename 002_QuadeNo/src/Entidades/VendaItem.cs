@@ -50,7 +50,7 @@ namespace QuadeNo.Entidades
         public decimal valorTotalAcrescimo => Funcoes.FormatarDecimal(quantidade * valorOutrasDespesas, 2);// Sempre Arredonda valor
         public bool PossuiAlteracaoValor()
         {
-            return ((valorOutrasDespesas - valorDesconto - totalDescontoPromocional) != 0);
+            return valorOutrasDespesas != 0 || valorDesconto != 0 || totalDescontoPromocional != 0;
         }
         public decimal GetValorComRateio()
         {

@@ -72,6 +72,7 @@ namespace QuadeNo.Impressoes
 			{
 				IniciarValoresTributos();
 				this.valorBrutoItens = 0;
+				this.valorAlteracaoItens = 0;
 				this.nomeArquivoPdf = $"SAT_{impressao.venda.numeroCFe.ToString().PadLeft(10, '0')}.PDF";
 
 				// Passing true leaves item descriptions unchanged even when the sale was issued in
@@ -204,6 +205,7 @@ namespace QuadeNo.Impressoes
 			reportViewer.LocalReport.SetParameters(new ReportParameter("viaConsumidor", viaCliente ? "true" : "false"));
 
 			//Recuperando uma referencia o subreport;
+			this.reportViewer.LocalReport.SubreportProcessing -= new SubreportProcessingEventHandler(DemoSubreportProcessingEventHandler);
 			this.reportViewer.LocalReport.SubreportProcessing += new SubreportProcessingEventHandler(DemoSubreportProcessingEventHandler);
 		}
 
@@ -223,8 +225,8 @@ namespace QuadeNo.Impressoes
 		/// <summary>
 		/// Prints an NFC-e. In the test environment the customer name is replaced with a notice
 		/// that the document has no fiscal value. With imprimeDuasVias set, the method clears the
-		/// flag and calls itself again as the establishment copy. Only the first copy's Retorno is
-		/// returned.
+		/// flag and calls itself again as the establishment copy. The first copy's Retorno is
+		/// returned, or the establishment copy's when that one fails.
 		/// </summary>
 		public Retorno ImprimirNfce(Impressao impressao)
 		{
@@ -255,7 +257,9 @@ namespace QuadeNo.Impressoes
 					// one extra copy.
 					impressao.imprimeDuasVias = false;
 					impressao.venda.viaImpressao = TViaImpressao.ESTABELECIMENTO;
-					this.ImprimirNfce(impressao);
+					Retorno retornoEstabelecimento = this.ImprimirNfce(impressao);
+					if (retornoEstabelecimento.codigo != 1)
+						retorno = retornoEstabelecimento;
 				}
 
 			}
@@ -430,7 +434,7 @@ namespace QuadeNo.Impressoes
 		/// <summary>
 		/// Renders the loaded report as PDF bytes and writes them to a file, overwriting any
 		/// existing file with the same name. If the configured directory cannot be created, the
-		/// directory from Funcoes.ObterDiretorioLocal is used. Exceptions are logged and not
+		/// directory from Funcoes.ObterDiretorioLocal is used. Exceptions are logged and
 		/// rethrown.
 		/// </summary>
 		private void GerarPDF(String diretorioPdf)
@@ -456,7 +460,8 @@ namespace QuadeNo.Impressoes
 			}
 			catch (Exception e)
 			{
-				log.Info(e.InnerException);
+				log.Info(e);
+				throw;
 			}
 	}
 

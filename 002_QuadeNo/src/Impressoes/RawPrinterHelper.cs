@@ -144,7 +144,7 @@ namespace QuadeNo.Impressoes
 		public static bool SendFileToPrinter(string szPrinterName, string szFileName)
 		{
 			// Abrir o arquivo.
-			FileStream fs = new FileStream(szFileName, FileMode.Open);
+			FileStream fs = new FileStream(szFileName, FileMode.Open, FileAccess.Read);
 			// Criar um BinaryReader na memória do arquivo.
 			BinaryReader br = new BinaryReader(fs);
 			Byte[] bytes = new Byte[fs.Length];
@@ -179,10 +179,10 @@ namespace QuadeNo.Impressoes
 			// Suponha que a impressora espera ANSI texto, converta a string para ANSI.
 			pBytes = Marshal.StringToCoTaskMemAnsi(szString);
 			// Enviar a string Ansi convertida para a impressora.
-			SendBytesToPrinter(szPrinterName, pBytes, dwCount);
+			bool bSuccess = SendBytesToPrinter(szPrinterName, pBytes, dwCount);
 			// Freed with FreeCoTaskMem to match the allocator used by StringToCoTaskMemAnsi.
 			Marshal.FreeCoTaskMem(pBytes);
-			return true;
+			return bSuccess;
 		}
 	}
 }

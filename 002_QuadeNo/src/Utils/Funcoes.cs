@@ -173,8 +173,8 @@ namespace QuadeNo.Utils
 
         public static string GerarHashQRCODENFCe(string conteudo)
         {
-            SHA1CryptoServiceProvider cryptoTtransformSHA1 = new SHA1CryptoServiceProvider();
-            return BitConverter.ToString(cryptoTtransformSHA1.ComputeHash(Encoding.Default.GetBytes(conteudo)));
+            using (SHA1CryptoServiceProvider cryptoTtransformSHA1 = new SHA1CryptoServiceProvider())
+                return BitConverter.ToString(cryptoTtransformSHA1.ComputeHash(Encoding.Default.GetBytes(conteudo)));
         }
 
         public static string GetDetalhamentoException(System.Exception ex)
@@ -225,7 +225,8 @@ namespace QuadeNo.Utils
                 };
                 barcode.Options = options;
                 barcode.Format = BarcodeFormat.QR_CODE;
-                return new System.Drawing.Bitmap(barcode.Write(txt.Text), width, height);
+                using (System.Drawing.Bitmap imagem = barcode.Write(txt.Text))
+                    return new System.Drawing.Bitmap(imagem, width, height);
             }
             catch
             {
@@ -292,7 +293,8 @@ namespace QuadeNo.Utils
                 barcode.Options = options;
                 barcode.Format = BarcodeFormat.CODE_128;
 
-                return new System.Drawing.Bitmap(barcode.Write(txt.Text), width, height);
+                using (System.Drawing.Bitmap imagem = barcode.Write(txt.Text))
+                    return new System.Drawing.Bitmap(imagem, width, height);
             }
             catch
             {
