@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using DrabeTo;
+using DrabeTo.Formularios;
+using DrabeTo.Objetos;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -111,12 +116,44 @@ namespace Testes
             }
         }
 
+        private static string[] PdfsCups()
+        {
+            return Directory.Exists(cups) ? Directory.GetFiles(cups) : new string[0];
+        }
+
+        /// <summary>Waits for a PDF that the CUPS queue PDF writes after the given ones, holding the given text.</summary>
+        private static void EsperarPdfCups(string[] antes, string esperado)
+        {
+            Esperar(() => PdfsCups().Except(antes).Any(f => GerenciadorPdfTeste.TextoPdf(f).Contains(esperado)), () => esperado);
+        }
+
         [Fact]
         public void ImprimeAVendaNfceESat()
         {
             Imprimir((s, j) => s.ImprimirVenda(j), b => Documento(b), "PRODUTO EXEMPLO", "BEMATECH", "EPSON", "ELGIN", "SPOOLER", "A4");
             Imprimir((s, j) => s.ImprimirVenda(j), b => Documento(b, "SAT"), "PRODUTO EXEMPLO", "DARUMA", "ELGIN", "SPOOLER", "A4");
             Assert.Contains("[QRCODE http://sefaz.example/consulta?", Ler(Path.Combine(dispositivos, "COM9.txt")));
+
+            string[] antes = PdfsCups();
+            JObject promocao = Documento("SPOOLER");
+            promocao["venda"]["totalDescontoPromocional"] = 6M;
+            Assert.Equal("{\"codigo\":1,\"mensagem\":\"\"}", new Servico().ImprimirVenda(promocao.ToString()));
+            EsperarPdfCups(antes, "Valor a Pagar R$");
+        }
+
+        [Fact]
+        public void SpoolerImprimeTextoENfceDeSetentaEUmaLinhas()
+        {
+            string[] antes = PdfsCups();
+            new FrmImpressao("PDF", "TEXTO AVULSO", 8).ImprimirTextoSpool();
+            EsperarPdfCups(antes, "TEXTO AVULSO");
+
+            antes = PdfsCups();
+            var linhas = Enumerable.Range(1, 71).Select(i => new RegistroImpressaoSpool("LINHA " + i)).ToList();
+            var venda = GerenciadorPdfTeste.Impressao(null)["venda"].ToObject<DrabeTo.Entidades.Venda>();
+            using (var qrCode = new Bitmap(100, 100))
+                new FrmImpressao(venda, linhas, new List<RegistroImpressaoSpool>(), "PDF", qrCode, 5, false).ImprimirImagemDocumentoSpool();
+            EsperarPdfCups(antes, "141150000302422");
         }
 
         [Fact]
@@ -207,6 +244,15 @@ namespace Testes
                 Ambiente.Executar("kill", servico.Id.ToString());
                 Assert.True(servico.WaitForExit(20000));
             }
+
+            var ocupada = new TcpListener(IPAddress.Loopback, 8095);
+            ocupada.Start();
+            using (Process servico = Process.Start(info))
+            {
+                Assert.True(servico.WaitForExit(20000));
+                Assert.NotEqual(0, servico.ExitCode);
+            }
+            ocupada.Stop();
         }
     }
 }

@@ -53,6 +53,8 @@ namespace DrabeTo
 				{
 					log.Error( ex.InnerException );
 				}
+
+				throw;
 			}
 		}
 

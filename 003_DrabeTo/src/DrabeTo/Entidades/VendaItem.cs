@@ -109,7 +109,7 @@ namespace DrabeTo.Entidades
         /// <returns></returns>
         public bool PossuiAlteracaoValor()
         {
-            return (valorOutrasDespesas - valorDesconto - totalDescontoPromocional) != 0;
+            return valorOutrasDespesas != 0 || valorDesconto != 0 || totalDescontoPromocional != 0;
         }
         /// <summary>
         /// Retorna o valor líquido do item com os rateios de acréscimo e desconto

@@ -143,11 +143,11 @@ namespace DrabeTo.Formularios
             using (PrintDocument pd = new PrintDocument())
             {
                 this.negrito = negrito;
+                pd.PrintPage += new PrintPageEventHandler(ImprimeTexto);
+                pd.PrinterSettings.PrinterName = this.impressora;
+                pd.Print();
+                Thread.Sleep(500);
             }
-
-            PrintServer server = new PrintServer();
-
-            server.GetPrintQueues();
 
             this.MonitorarFilaImpressao();
         }
@@ -357,7 +357,7 @@ namespace DrabeTo.Formularios
                                     }
 
                                 }
-                                if ((this.conteudoImpressao.Count - conteudosRestantes.Count) > 70)
+                                if ((this.conteudoImpressao.Count - conteudosRestantes.Count) > 70 && conteudosRestantes.Count > 0)
                                 {
                                     this.conteudoImpressao = conteudosRestantes;
                                     e.HasMorePages = true;

@@ -267,7 +267,7 @@ namespace DrabeTo.Impressoes
                 AbrirPorta(impressao.dadosImpressora.porta);
                 bool viaEmpresa = !TViaImpressao.ESTABELECIMENTO.Equals(impressao.venda.viaImpressao);
                 ImprimirCabecalhoNfce(impressao?.detalhamento.empresa);
-                string textoQuaseFiscal = Funcoes.Centralizar($"{(viaEmpresa ? " Via Consumidor" : "Via Cliente")}", colunasDocumento);
+                string textoQuaseFiscal = Funcoes.Centralizar($"{(viaEmpresa ? " Via Consumidor" : "Via Estabelecimento")}", colunasDocumento);
                 textoQuaseFiscal += Funcoes.Centralizar($"Comprovante de Pré-Venda {impressao.venda.serieDocumento.numero}", colunasDocumento);
                 textoQuaseFiscal += Funcoes.GetLinhaTracejada(colunasDocumento);
                 textoQuaseFiscal += Funcoes.Centralizar("NÃO É DOCUMENTO FISCAL - NÃO É VÁLIDO COMO", colunasDocumento);
@@ -289,14 +289,14 @@ namespace DrabeTo.Impressoes
                     impressao.venda.viaImpressao = TViaImpressao.ESTABELECIMENTO;
                     AdicionarPreVendaFila(impressao);
                 }
-                Gerenciador.imprimindo = false;
+                Concluir();
                 log.Info("Fim");
             }
             catch (Exception ex)
             {
                 log.Error(ex);
                 CortarPapel();
-                Gerenciador.imprimindo = false;
+                Concluir();
             }
         }
 
@@ -332,6 +332,8 @@ namespace DrabeTo.Impressoes
                     impressao.imprimeDuasVias = false;
                     AdicionarVendaFila(impressao);
                 }
+                else
+                    viaConsumidor = true;
                 Concluir();
                 log.Info("Fim");
             }
@@ -828,7 +830,7 @@ namespace DrabeTo.Impressoes
             if (totalAcrescimo > 0)
                 acrescimoDesconto += Funcoes.FormatarLinha("Desconto R$", totalAcrescimo.ToString("0.00"), colunasDocumento);
             Imprimir(acrescimoDesconto);
-            if (venda.valorAcrescimo > 0 || venda.valorDesconto > 0)
+            if (venda.valorAcrescimo > 0 || venda.valorDesconto > 0 || venda.totalDescontoPromocional > 0)
                 Imprimir(Funcoes.FormatarLinha("Valor a Pagar R$", $"{venda.totalLiquido.ToString("0.00")}", colunasDocumento));
         }
 

@@ -396,7 +396,7 @@ namespace DrabeTo.Impressoes
                 Font fontedadosConsumidor = new Font("Lucida Console", 6.5F, FontStyle.Regular);
 
                 GetCabecalho(impressao?.detalhamento.empresa, conteudoImpressao);
-                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"{(viaCozinha ? " Via Consumidor" : "Via Cliente")}", numeroColunas)));
+                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"{(viaCozinha ? " Via Consumidor" : "Via Estabelecimento")}", numeroColunas)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"Conferência de Mesa {impressao.venda.identificacaoObservacaoFisco}", 90)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.GetLinhaTracejada(50), fontedadosConsumidor, false));
 
@@ -784,7 +784,7 @@ namespace DrabeTo.Impressoes
             {
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"Desconto R$", (-1 * (venda.valorDesconto + venda.totalDescontoPromocional)).ToString("0.00"), numeroColunas), fonteTotais, false));
             }
-            if (venda.valorAcrescimo > 0 || venda.valorDesconto > 0)
+            if (venda.valorAcrescimo > 0 || venda.valorDesconto > 0 || venda.totalDescontoPromocional > 0)
             {
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"Valor a Pagar R$", venda.totalLiquido.ToString("0.00"), numeroColunas), fonteTotais, false));
             }

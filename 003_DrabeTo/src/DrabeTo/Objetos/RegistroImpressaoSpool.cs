@@ -17,7 +17,7 @@ namespace DrabeTo.Objetos
         public RegistroImpressaoSpool(string registro, Font fonte, bool imprimirNegrito = false)
         {
             conteudo = registro;
-            this.fonte = fonte;
+            this.fonte = imprimirNegrito ? new Font(fonte, FontStyle.Bold) : fonte;
         }
 
         public RegistroImpressaoSpool()

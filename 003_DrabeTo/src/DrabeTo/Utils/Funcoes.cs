@@ -408,7 +408,7 @@ namespace DrabeTo.Utils
         public static string GetValorTotalTipoPagamento(FormaPagamento pagamento, Impressao impressao)
         {
             decimal retorno = 0;
-            foreach (var item in impressao?.totais?.totaisFormasPagamento)
+            foreach (var item in impressao?.totais?.totaisFormasPagamento ?? new List<VendaFinanceiro>())
             {
                 if (pagamento.id.Equals(item.formaPagamento.id))
                     retorno += item.valor;
@@ -566,7 +566,7 @@ namespace DrabeTo.Utils
             }
             catch
             {
-                return string.Empty;
+                throw;
             }
         }
         public static string ConverteStringParaHexadecimalQrCode(string conteudo, bool digest)

@@ -41,10 +41,14 @@ namespace DrabeTo.Utils
                 while (!imprimindo && filaImpressao.Count > 0)
                 {
                     log.Debug($"Documentos fila impressao => {filaImpressao.Count}");
-                    //Captura o primeiro da fila
-                    TipoImpressao documentoAserImpresso = filaImpressao.First();
-                    //Remove o Atual da Fila
-                    filaImpressao.Remove(documentoAserImpresso);
+                    TipoImpressao documentoAserImpresso;
+                    lock (filaImpressao)
+                    {
+                        //Captura o primeiro da fila
+                        documentoAserImpresso = filaImpressao.First();
+                        //Remove o Atual da Fila
+                        filaImpressao.Remove(documentoAserImpresso);
+                    }
 
                     try
                     {
@@ -92,7 +96,8 @@ namespace DrabeTo.Utils
         public static void AdicionarDocumentoFila(TipoImpressao tipoImpressao)
         {
             log.Debug($"Documentos na fila => {filaImpressao.Count} - Adicionado {tipoImpressao.tipo.ToString()}");
-            filaImpressao.Add(tipoImpressao);
+            lock (filaImpressao)
+                filaImpressao.Add(tipoImpressao);
             log.Debug($"Documentos na fila atualizada => {filaImpressao.Count}");
         }
     }
