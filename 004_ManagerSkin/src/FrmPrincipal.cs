@@ -169,6 +169,7 @@ namespace ManagerSkin
                             // as JPEG whatever its source format.
                             String insert = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", cor.id, resolucao.id, arquivo.id);
                             ParametroImagem parametro = new ParametroImagem("@Imagem", Utils.ConvertImageToByteArray(imagem, System.Drawing.Imaging.ImageFormat.Jpeg));
+                            imagem.Dispose();
                             ConexaoFactory.GetConexaoPaf().Abrir();
                             ConexaoFactory.GetConexaoPaf().Executar(insert, parametro);
                             ConexaoFactory.GetConexaoPaf().Fechar();
