@@ -206,6 +206,15 @@ namespace Testes
         }
 
         [Fact]
+        public void EnviaAImpressoraUmArquivoQueOutroLe()
+        {
+            string arquivo = Path.Combine(pasta, "cupom.txt");
+            File.WriteAllText(arquivo, "CUPOM EM ARQUIVO");
+            using (new FileStream(arquivo, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(QuadeNo.Impressoes.RawPrinterHelper.SendFileToPrinter("ARQUIVO", arquivo));
+        }
+
+        [Fact]
         public void JsonInvalidoDevolveORetornoComOErro()
         {
             var retorno = JsonConvert.DeserializeObject<QuadeNo.Objetos.Retorno>(GerenciadorPdf.ImprimirPreVenda("{ venda: "));
