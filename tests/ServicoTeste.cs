@@ -100,14 +100,14 @@ namespace Testes
                 string porta = backEnd == "ELGIN" ? "ELGIN i9(USB)" : backEnd == "SPOOLER" ? "PDF" : (string)json["dadosImpressora"]["porta"];
                 string arquivo = Path.Combine(dispositivos, porta + ".txt");
                 File.Delete(arquivo);
-                int pdfsCups = Directory.Exists(cups) ? Directory.GetFiles(cups).Length : 0;
+                int pdfsCups = PdfsCups().Length;
 
                 Assert.Equal("{\"codigo\":1,\"mensagem\":\"\"}", operacao(new Servico(), json.ToString()));
 
                 if (backEnd == "A4")
                     Esperar(() => Directory.GetFiles(pdfs).Any(f => GerenciadorPdfTeste.TextoPdf(f).Contains(esperado)), () => backEnd);
                 else if (backEnd == "SPOOLER")
-                    Esperar(() => Directory.Exists(cups) && Directory.GetFiles(cups).Length > pdfsCups, () => backEnd);
+                    Esperar(() => PdfsCups().Length > pdfsCups, () => backEnd);
                 else
                     Esperar(() => Ler(arquivo).Contains(esperado) && (backEnd == "ELGIN" ? Ler(arquivo).Contains("\u001dV") : Ler(arquivo).Contains(backEnd == "DARUMA" ? "<sl>01</sl><gui></gui>" : "[GUILHOTINA]")), () => backEnd + ": " + Ler(arquivo));
 
