@@ -224,7 +224,7 @@ namespace Testes
             ConexaoFactory.CriarConexao("SYSDBA", Ambiente.SenhaFirebird, banco);
             var quadator = new AtualizacaoQuadator(Aplicacao());
             quadator.AtualizarArquivos("5.3", false, false);
-            quadator.ExecutarSripts("5.3");
+            quadator.ExecutarScripts("5.3");
             quadator.AtualizarSkinsQuadator("5.3");
             quadator.AtualizarIni();
             quadator.ReiniciarFirebird();

@@ -33,13 +33,13 @@ namespace Atualizador.BD
             }
             catch (FbException e)
             {
-                if (335544472.Equals(e.ErrorCode))
+                if (Constantes.COD_EX_USUARIO_SENHA_INVALIDOS_FIREBIRD.Equals(e.ErrorCode))
                 {
-                    throw new AutenticacaoException("Dados para conexão inválidos!");
+                    throw new AutenticacaoException(Mensagem.MSG_ERRO_DADOS_INVALIDOS_BD);
                 }
-                else if (335544344.Equals(e.ErrorCode))
+                else if (Constantes.COD_EX_CAMINHO_BANCO_INVALIDO_FIREBIRD.Equals(e.ErrorCode))
                 {
-                    throw new AutenticacaoException("Caminho do banco de dados do QUADATOR inválido!");
+                    throw new AutenticacaoException(Mensagem.MSG_ERRO_CAMINHO_INVALIDO_BD_QUADATOR);
                 }
                 else
                 {

@@ -38,11 +38,11 @@ namespace Atualizador.BD
             }
             catch (NpgsqlException e)
             {
-                if ("28P01".Equals((e as PostgresException)?.SqlState))
+                if (Utils.Constantes.COD_EX_USUARIO_SENHA_INVALIDOS_POSTGRES.Equals((e as PostgresException)?.SqlState))
                 {
-                    throw new AutenticacaoException("Dados para conexão inválidos!");
+                    throw new AutenticacaoException(Utils.Mensagem.MSG_ERRO_DADOS_INVALIDOS_BD);
                 }
-                else if ((-2147467259).Equals(e.ErrorCode))
+                else if (Utils.Constantes.COD_EX_PORTA_INVALIDA.Equals(e.ErrorCode))
                 {
                     throw new AutenticacaoException("Porta para conexão inválida!");
                 }
@@ -89,7 +89,7 @@ namespace Atualizador.BD
 
                 string arquivoBackup = string.Format(@"{0}MANAGER.backup", diretorio);
                 string usuarioArgumento = (usuario ?? "").Replace("\"", "");
-                string argumentosBackup = string.Format(@"-bv -Z3 -f ""{0}"" -Fc -h {1} -U ""{2}"" -p {3} BDEvleVia", arquivoBackup, "127.0.0.1", usuarioArgumento, porta);
+                string argumentosBackup = string.Format(@"-bv -Z3 -f ""{0}"" -Fc -h {1} -U ""{2}"" -p {3} BDEvleVia", arquivoBackup, Utils.Constantes.IP_LOCAL, usuarioArgumento, porta);
 
                 Process processoBackup = new Process()
                 {

@@ -177,7 +177,7 @@ namespace Atualizador.Formularios
             if (chkQuadaTor.Checked)
             {
                 quadator.AtualizarArquivos(versao, convenioNfe, habilitarLog);
-                quadator.ExecutarSripts(versao);
+                quadator.ExecutarScripts(versao);
                 quadator.AtualizarSkinsQuadator(versao);
                 quadator.AtualizarIni();
                 quadator.ReiniciarFirebird();

@@ -25,73 +25,73 @@ namespace Atualizador.Objetos
         {
             var texto = File.ReadAllText(arquivo);
 
-            Dictionary<string, string> sessao = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
-            ini[""] = sessao;
+            Dictionary<string, string> secao = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
+            ini[""] = secao;
             
             foreach(var linha in texto.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries).Select((t, i) => new { idx = i, text = t.Trim() })){
 
                 var txt = linha.text;
 
                 if (txt.StartsWith(";") ||  string.IsNullOrWhiteSpace(txt)){
-                    sessao.Add(";" + linha.idx.ToString(), txt);
+                    secao.Add(";" + linha.idx.ToString(), txt);
                 }
 
                 else if (txt.StartsWith("[") && txt.EndsWith("]"))
                 {
-                    sessao = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
-                    ini[txt.Substring(1, txt.Length - 2)] = sessao;
+                    secao = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
+                    ini[txt.Substring(1, txt.Length - 2)] = secao;
                 }
                 else
                 {
                     int pos = txt.IndexOf("=");
 
                     if (pos == -1 ){
-                        sessao[txt] = "";
+                        secao[txt] = "";
                     }
                     else
                     {
-                        sessao[txt.Substring(0, pos).Trim()] = txt.Substring(pos + 1).Trim();
+                        secao[txt.Substring(0, pos).Trim()] = txt.Substring(pos + 1).Trim();
                     }
                     
                 }
             }
         }
 
-        public string GetValor(string chave, string secao = "", string valorDefault = "")
+        public string GetValor(string secao, string chave = "", string valorDefault = "")
         {
-            if (!ini.ContainsKey(chave))
+            if (!ini.ContainsKey(secao))
                 return valorDefault;
 
-            if (!ini[chave].ContainsKey(secao))
+            if (!ini[secao].ContainsKey(chave))
                 return valorDefault;
 
-            return ini[chave][secao];
+            return ini[secao][chave];
         }
 
         public void Salvar()
         {
             StringBuilder texto = new StringBuilder();
 
-            foreach (var chave in ini)
+            foreach (var secao in ini)
             {
-                if (string.IsNullOrWhiteSpace(chave.Key) && chave.Value.Count == 0)
+                if (string.IsNullOrWhiteSpace(secao.Key) && secao.Value.Count == 0)
                     continue;
 
-                if (!string.IsNullOrWhiteSpace(chave.Key))
+                if (!string.IsNullOrWhiteSpace(secao.Key))
                 {
-                    texto.Append(string.Format("[{0}]", chave.Key));
+                    texto.Append(string.Format("[{0}]", secao.Key));
                     texto.AppendLine();
                 }
 
-                foreach (var secao in chave.Value)
+                foreach (var chave in secao.Value)
                 {
-                    if (secao.Key.StartsWith(";"))
+                    if (chave.Key.StartsWith(";"))
                     {
-                        texto.Append(secao.Value);
+                        texto.Append(chave.Value);
                     }
                     else
                     {
-                        texto.Append(string.Format("{0}={1}", secao.Key, secao.Value));
+                        texto.Append(string.Format("{0}={1}", chave.Key, chave.Value));
                     }
                     
                     texto.AppendLine();                    
@@ -113,16 +113,16 @@ namespace Atualizador.Objetos
                  : sb[sb.Length - 4] == '\r' && sb[sb.Length - 3] == '\n' && sb[sb.Length - 2] == '\r' && sb[sb.Length - 1] == '\n'; 
         }
 
-        public void WriteString(string chave, string secao, string valor)
+        public void WriteString(string secao, string chave, string valor)
         {
             Dictionary<string, string> d;
-            if (!ini.TryGetValue(chave, out d))
+            if (!ini.TryGetValue(secao, out d))
             {
                 d = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
-                ini[chave] = d;
+                ini[secao] = d;
             }
 
-            d[secao] = valor;
+            d[chave] = valor;
         }
 
     }

@@ -1,3 +1,4 @@
+using Atualizador.Utils;
 using System.Collections.Generic;
 
 namespace Atualizador.Objetos
@@ -29,10 +30,10 @@ namespace Atualizador.Objetos
         public void AddResolucoes()
         {
             resolucoes = new List<ResolucaoSkin>();
-            resolucoes.Add(new ResolucaoSkin(0, "1024x768"));
-            resolucoes.Add(new ResolucaoSkin(1, "1360x768"));
-            resolucoes.Add(new ResolucaoSkin(2, "1600x900"));
-            resolucoes.Add(new ResolucaoSkin(9, "UNIVERSAL"));
+            resolucoes.Add(new ResolucaoSkin(0, Constantes.RESOLUCAO_1024_768));
+            resolucoes.Add(new ResolucaoSkin(1, Constantes.RESOLUCAO_1360_768));
+            resolucoes.Add(new ResolucaoSkin(2, Constantes.RESOLUCAO_1600_900));
+            resolucoes.Add(new ResolucaoSkin(9, Constantes.RESOLUCAO_UNIVERSAL));
         }
 
         public void AddCores()

@@ -238,7 +238,7 @@ namespace Atualizador.Utils
         #region Utils
         public static string GetTexto(MetroTextBox campo)
         {
-            return campo.Text.ToString().Trim();
+            return campo.Text.Trim();
         }
 
         public static int GetTextoNumerico(MetroTextBox campo, int valorDefault = 0)
@@ -575,11 +575,11 @@ namespace Atualizador.Utils
         /// <summary>
         /// Converte uma imagem (System.Drawing.Image) para um array de bytes
         /// </summary>
-        public static Byte[] ConvertImageToByteArray(System.Drawing.Image skin, System.Drawing.Imaging.ImageFormat jpeg)
+        public static Byte[] ConvertImageToByteArray(System.Drawing.Image imagem, System.Drawing.Imaging.ImageFormat formato)
         {
             using (var ms = new MemoryStream())
             {
-                skin.Save(ms, jpeg);
+                imagem.Save(ms, formato);
                 return ms.ToArray();
             }
         }

@@ -22,17 +22,17 @@ namespace Atualizador.BD.Servicos
 
         public Parametro ObterVersao()
         {
-            Parametro versao = new Parametro(5, "");
+            Parametro versao = new Parametro(Constantes.PARAMETRO_VERSAO_BANCO, "");
 
             try
             {
-                versao = Obter(5, true);
+                versao = Obter(Constantes.PARAMETRO_VERSAO_BANCO, true);
             }
             catch (InexistenteException)
             {
                 versao.valor = new VendaService().ObterVersaoApp();
                 Salvar(versao, true);
-                versao = Obter(5, true);
+                versao = Obter(Constantes.PARAMETRO_VERSAO_BANCO, true);
             }
 
             versao.valor = Funcoes.ObterVersaoResumida(versao.valor);
@@ -46,9 +46,9 @@ namespace Atualizador.BD.Servicos
 
         public void ValidarConvenioECF(ref bool convenioNfe)
         {
-            Parametro parametro = Obter(129, false);
-            convenioNfe = parametro.GetValorBooleano("N");
-            bool convenioECF = parametro.GetValorBooleano("E");
+            Parametro parametro = Obter(Constantes.PARAMETRO_PAF_CONVENIO, false);
+            convenioNfe = parametro.GetValorBooleano(Constantes.CONVENIO_NFE);
+            bool convenioECF = parametro.GetValorBooleano(Constantes.CONVENIO_ECF);
 
             if (convenioECF)
             {

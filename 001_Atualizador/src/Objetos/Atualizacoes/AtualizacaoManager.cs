@@ -1,3 +1,5 @@
+using Atualizador.BD;
+using Atualizador.Utils;
 using System;
 using System.IO;
 using System.Xml.Linq;
@@ -13,16 +15,15 @@ namespace Atualizador.Objetos.Atualizacoes
 
             try
             {
-                string diretorio = String.Format("{0}", diretorioAplicacao);
                 string arquivoConfig = String.Format(@"{0}{1}\{2}", 
                     diretorioAplicacao, 
-                    "IDManager", 
-                    "IDSolucao.xml");
+                    Constantes.NOME_ID_MANAGER, 
+                    Constantes.ARQUIVO_CONFIGURACAO);
 
                 if (!File.Exists(arquivoConfig))
                     return;
 
-                Configuracao configAntiga = new Configuracao(String.Format(@"{0}{1}", diretorio, "IDManager"));
+                Configuracao configAntiga = new Configuracao(String.Format(@"{0}{1}", diretorioAplicacao, Constantes.NOME_ID_MANAGER));
                 XElement xml = XElement.Load(arquivoConfig);
 
                 AtualizarElemento(xml, "bancoPorta", porta);
@@ -45,16 +46,16 @@ namespace Atualizador.Objetos.Atualizacoes
 
         public void ExecutarScripts(string versaoAtual)
         {
-            foreach (var versao in Atualizador.Utils.Funcoes.ObterVersaoAtualizacao(versaoAtual))
+            foreach (var versao in Funcoes.ObterVersaoAtualizacao(versaoAtual))
             {
-                String[] sqlScripts = File.ReadAllText(String.Format("{0}MANAGER_{1}.sql", Atualizador.Utils.Funcoes.ObterDiretorioScripts(), versao)).Split(new char[] { ';' });
+                String[] sqlScripts = File.ReadAllText(String.Format("{0}MANAGER_{1}.sql", Funcoes.ObterDiretorioScripts(), versao)).Split(new char[] { ';' });
                 foreach (String sqlScript in sqlScripts)
                 {
                     if (!String.IsNullOrWhiteSpace(sqlScript))
                     {
-                        Atualizador.BD.ConexaoFactory.GetConexaoManager().Abrir();
-                        Atualizador.BD.ConexaoFactory.GetConexaoManager().Executar(sqlScript, null);
-                        Atualizador.BD.ConexaoFactory.GetConexaoManager().Fechar();
+                        ConexaoFactory.GetConexaoManager().Abrir();
+                        ConexaoFactory.GetConexaoManager().Executar(sqlScript, null);
+                        ConexaoFactory.GetConexaoManager().Fechar();
                     }
                 }
             }
@@ -70,19 +71,19 @@ namespace Atualizador.Objetos.Atualizacoes
 
         protected override string GetDiretorioDestinoIIS()
         {
-            return string.Format("{0}{1}\\", Atualizador.Utils.Funcoes.ObterDiretorioBackup(true), GetNomeServico());
+            return string.Format("{0}{1}\\", Funcoes.ObterDiretorioBackup(true), GetNomeServico());
         }
 
         protected override string GetDiretorioOrigemIIS()
         {
-            return string.Format("{0}{1}\\", "C:\\inetpub\\wwwroot\\", GetNomeServico());
+            return string.Format("{0}{1}\\", Constantes.DIRETORIO_PUBLICACAO, GetNomeServico());
         }
 
         protected override string GetNomeServico(bool servico = false)
         {
             if (!servico)
             {
-                return "IDManager";
+                return Constantes.NOME_ID_MANAGER;
             }
             return "DradaRen";
         }

@@ -1,6 +1,6 @@
+using Atualizador.Utils;
 using Microsoft.Win32;
 using System;
-using static Atualizador.Objetos.Atualizacoes.AtualizacaoSolucaoFiscal;
 
 namespace Atualizador.Objetos.Atualizacoes
 {
@@ -10,12 +10,12 @@ namespace Atualizador.Objetos.Atualizacoes
 
         protected override string GetDiretorioDestinoIIS()
         {
-            return string.Format("{0}impressao\\", Atualizador.Utils.Funcoes.ObterDiretorioBackup(true));
+            return string.Format("{0}impressao\\", Funcoes.ObterDiretorioBackup(true));
         }
 
         protected override string GetDiretorioOrigemIIS()
         {
-            return string.Format("{0}impressao\\", "C:\\inetpub\\wwwroot\\");
+            return string.Format("{0}impressao\\", Constantes.DIRETORIO_PUBLICACAO);
         }
 
         protected override string GetNomeServico(bool servico = false)

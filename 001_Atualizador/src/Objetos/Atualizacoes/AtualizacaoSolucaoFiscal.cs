@@ -65,7 +65,7 @@ namespace Atualizador.Objetos.Atualizacoes
         {
             string versaoPostgres = Funcoes.ObterVersaoPostgres();
 
-            string strVersaoPostgres = Directory.Exists(string.Format(@"{0}\PostgreSQL", Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86)))
+            string nomeServicoPostgres = Directory.Exists(string.Format(@"{0}\PostgreSQL", Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86)))
                                        ? string.Format("postgresql-{0}", versaoPostgres)
                                        : string.Format("postgresql-x64-{0}", versaoPostgres);
 
@@ -85,11 +85,11 @@ namespace Atualizador.Objetos.Atualizacoes
             processo.StandardInput.WriteLine(string.Format("cd {0}", Environment.SystemDirectory));
             if (pararServico)
             {
-                processo.StandardInput.WriteLine(string.Format("net stop {0}", strVersaoPostgres));
+                processo.StandardInput.WriteLine(string.Format("net stop {0}", nomeServicoPostgres));
             }
             else
             {
-                processo.StandardInput.WriteLine(string.Format("net start {0}", strVersaoPostgres));
+                processo.StandardInput.WriteLine(string.Format("net start {0}", nomeServicoPostgres));
             }
             Thread.Sleep(1000);
             processo.Close();
@@ -199,10 +199,10 @@ namespace Atualizador.Objetos.Atualizacoes
                 if (string.IsNullOrWhiteSpace(versaoAtual))
                     RemoverServicoWindows();
 
-                if (!string.IsNullOrWhiteSpace(versaoAtual) && Funcoes.ObterValorVersao(versaoAtual) <= (decimal)5.2)
+                if (!string.IsNullOrWhiteSpace(versaoAtual) && Funcoes.ObterValorVersao(versaoAtual) <= Constantes.VALOR_VERSAO_5_2)
                 {
-                    Funcoes.CopiarArquivo(Funcoes.ObterDiretorioAtualizacao() + "bemasat.xml", FuncoesNativas.ObterSystemDiretorio() + "bemasat.xml", false);
-                    Funcoes.CopiarArquivo(Funcoes.ObterDiretorioAtualizacao() + "BemaSAT.dll", FuncoesNativas.ObterSystemDiretorio() + "BemaSAT.dll", false);
+                    Funcoes.CopiarArquivo(Funcoes.ObterDiretorioAtualizacao() + Constantes.BEMASAT_XML, FuncoesNativas.ObterSystemDiretorio() + Constantes.BEMASAT_XML, false);
+                    Funcoes.CopiarArquivo(Funcoes.ObterDiretorioAtualizacao() + Constantes.BEMASAT_DLL, FuncoesNativas.ObterSystemDiretorio() + Constantes.BEMASAT_DLL, false);
                     Thread.Sleep(1000);
                     AtualizarBemaSat();
                 }
@@ -234,25 +234,25 @@ namespace Atualizador.Objetos.Atualizacoes
         {
             try
             {
-                string dirSATCONFIGXML = string.Format(@"{0}Config\{1}", ObterDiretorioDestinoWS(), "bemasat.xml");
+                string arquivoConfiguracaoSat = string.Format(@"{0}Config\{1}", ObterDiretorioDestinoWS(), Constantes.BEMASAT_XML);
 
-                if (!File.Exists(dirSATCONFIGXML))
+                if (!File.Exists(arquivoConfiguracaoSat))
                     throw new Exception("Arquivo não encontrado");
 
-                XElement xnPortaSerialAntiga = XElement.Load(dirSATCONFIGXML);
+                XElement xnPortaSerialAntiga = XElement.Load(arquivoConfiguracaoSat);
                 string valorPorta = xnPortaSerialAntiga.Element("serial").Element("port_name").Value;
 
                 valorPorta = valorPorta.Replace(@"\\.\", "");
 
-                Funcoes.ExcluirArquivo(dirSATCONFIGXML);
-                Funcoes.ExcluirArquivo(ObterDiretorioDestinoWS() + "BemaSAT.dll");
+                Funcoes.ExcluirArquivo(arquivoConfiguracaoSat);
+                Funcoes.ExcluirArquivo(ObterDiretorioDestinoWS() + Constantes.BEMASAT_DLL);
                 Funcoes.ExcluirDiretorio(string.Format(@"{0}Config", ObterDiretorioDestinoWS()));
 
-                string dirSATCONFIGXML1 = FuncoesNativas.ObterSystemDiretorio() + "bemasat.xml";
+                string arquivoConfiguracaoSistema = FuncoesNativas.ObterSystemDiretorio() + Constantes.BEMASAT_XML;
 
-                XElement xnPortaSerialEditada = XElement.Load(dirSATCONFIGXML1);
+                XElement xnPortaSerialEditada = XElement.Load(arquivoConfiguracaoSistema);
                 xnPortaSerialEditada.Element("Sistema").Element("Porta").SetValue(valorPorta);
-                xnPortaSerialEditada.Save(dirSATCONFIGXML1);
+                xnPortaSerialEditada.Save(arquivoConfiguracaoSistema);
             }
             catch (Exception)
             {

@@ -1,3 +1,4 @@
+using Atualizador.BD;
 using Atualizador.Objetos.Vos;
 using Atualizador.Utils;
 using Microsoft.Win32;
@@ -7,7 +8,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Threading;
-using static Atualizador.Objetos.Atualizacoes.AtualizacaoSolucaoFiscal;
 
 namespace Atualizador.Objetos.Atualizacoes
 {
@@ -72,9 +72,9 @@ namespace Atualizador.Objetos.Atualizacoes
             process.Close();
         }
 
-        private void AdicionarCipherSuits()
+        private void AdicionarCipherSuites()
         {
-            Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Cryptography\Configuration\Local\SSL\00010002", true);
+            RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Cryptography\Configuration\Local\SSL\00010002", true);
             if (rk != null)
             {
                 rk.SetValue("Functions", new string[]
@@ -111,11 +111,11 @@ namespace Atualizador.Objetos.Atualizacoes
                     "TLS_DHE_DSS_WITH_AES_128_CBC_SHA256",
                     "TLS_DHE_DSS_WITH_AES_256_CBC_SHA",
                     "TLS_DHE_DSS_WITH_AES_128_CBC_SHA"
-                }, Microsoft.Win32.RegistryValueKind.MultiString);
+                }, RegistryValueKind.MultiString);
                 rk.Close();
             }
 
-            rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Cryptography\Configuration\Local\SSL\00010003", true);
+            rk = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Control\Cryptography\Configuration\Local\SSL\00010003", true);
             if (rk != null)
             {
                 rk.SetValue("Functions", new string[]
@@ -129,7 +129,7 @@ namespace Atualizador.Objetos.Atualizacoes
                     "ECDSA/SHA384",
                     "ECDSA/SHA1",
                     "DSA/SHA1"
-                }, Microsoft.Win32.RegistryValueKind.MultiString);
+                }, RegistryValueKind.MultiString);
                 rk.Close();
             }
         }
@@ -158,21 +158,21 @@ namespace Atualizador.Objetos.Atualizacoes
                     MoverArquivo("ConfiguradorNFE", "Configurador", "Newtonsoft.Json.dll");
                 }
 
-                Atualizador.Utils.Funcoes.CopiarDiretorio(ObterDiretorioDLLs(), String.Format("{0}DLLs\\", diretorioAplicacao), habilitarLog);
-                Atualizador.Utils.Funcoes.CopiarDiretorio(ObterDiretorioSchema(), String.Format("{0}NFE\\Settings\\Schema\\", diretorioAplicacao), true, true);
+                Funcoes.CopiarDiretorio(ObterDiretorioDLLs(), String.Format("{0}DLLs\\", diretorioAplicacao), habilitarLog);
+                Funcoes.CopiarDiretorio(ObterDiretorioSchema(), String.Format("{0}NFE\\Settings\\Schema\\", diretorioAplicacao), true, true);
 
                 // Versão < 5.0
-                if (Atualizador.Utils.Funcoes.ObterValorVersao(versaoAtual) < 5.0M)
+                if (Funcoes.ObterValorVersao(versaoAtual) < Constantes.VALOR_VERSAO_5_0)
                 {
                     File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "Integrador.lnk"));
-                    Atualizador.Utils.Funcoes.ExcluirArquivo(String.Format("{0}Integrador\\Integrador.exe", diretorioAplicacao));
-                    Atualizador.Utils.Funcoes.CriarAtalhoAreaTrabalho("Integrador", String.Format("{0}Integrador\\IntegradorID.exe", diretorioAplicacao));
+                    Funcoes.ExcluirArquivo(String.Format("{0}Integrador\\Integrador.exe", diretorioAplicacao));
+                    Funcoes.CriarAtalhoAreaTrabalho("Integrador", String.Format("{0}Integrador\\IntegradorID.exe", diretorioAplicacao));
                 }
 
                 AtualizarNFeIni();
                 RegistrarManagerDll();
                 RegistrarDllsQuadator();
-                AdicionarCipherSuits();
+                AdicionarCipherSuites();
             }
             catch (Exception ex)
             {
@@ -187,7 +187,7 @@ namespace Atualizador.Objetos.Atualizacoes
 
             if (File.Exists(arquivoAntigo) && !File.Exists(novoArquivo))
             {
-                Atualizador.Utils.Funcoes.CopiarArquivo(arquivoAntigo, novoArquivo, true);
+                Funcoes.CopiarArquivo(arquivoAntigo, novoArquivo, true);
             }
         }
 
@@ -201,11 +201,11 @@ namespace Atualizador.Objetos.Atualizacoes
             }
         }
 
-        public void ExecutarSripts(string versaoAtual)
+        public void ExecutarScripts(string versaoAtual)
         {
-            foreach (string versao in Atualizador.Utils.Funcoes.ObterVersaoAtualizacao(versaoAtual))
+            foreach (string versao in Funcoes.ObterVersaoAtualizacao(versaoAtual))
             {
-                string[] sqlScripts = File.ReadAllText(String.Format("{0}PAF_{1}.sql", Atualizador.Utils.Funcoes.ObterDiretorioScripts(), versao)).Split(new char[] { '@' });
+                string[] sqlScripts = File.ReadAllText(String.Format("{0}PAF_{1}.sql", Funcoes.ObterDiretorioScripts(), versao)).Split(new char[] { '@' });
                 foreach (String sqlScript in sqlScripts)
                 {
                     if (!String.IsNullOrWhiteSpace(sqlScript))
@@ -213,13 +213,13 @@ namespace Atualizador.Objetos.Atualizacoes
                         try
                         {
                             String sqlAgrupado = sqlScript.Trim();
-                            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
-                            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Executar(sqlAgrupado, null);
-                            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
+                            ConexaoFactory.GetConexaoPaf().Abrir();
+                            ConexaoFactory.GetConexaoPaf().Executar(sqlAgrupado, null);
+                            ConexaoFactory.GetConexaoPaf().Fechar();
                         }
                         catch (Exception ex)
                         {
-                            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
+                            ConexaoFactory.GetConexaoPaf().Fechar();
                             throw new Exception(String.Format(" Ex: {0}", ex.Message));
                         }
                     }
@@ -228,7 +228,7 @@ namespace Atualizador.Objetos.Atualizacoes
         }
         public void AtualizarSkinsQuadator(string versaoAtual)
         {
-            if (Atualizador.Utils.Funcoes.ObterValorVersao(versaoAtual) < 5.2M)
+            if (Funcoes.ObterValorVersao(versaoAtual) < Constantes.VALOR_VERSAO_5_2)
             {
                 try
                 {
@@ -243,27 +243,27 @@ namespace Atualizador.Objetos.Atualizacoes
                         {
                             foreach (ArquivoSkin arquivoSkin in skins.arquivos)
                             {
-                                if (arquivoSkin.arquivo == "30_INFO_ADICIONAL.jpg" && resolucaoSkin.resolucao == "UNIVERSAL")
+                                if (arquivoSkin.arquivo == "30_INFO_ADICIONAL.jpg" && resolucaoSkin.resolucao == Constantes.RESOLUCAO_UNIVERSAL)
                                 {
                                     Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo).Replace('\\', Path.DirectorySeparatorChar));
                                     string sql = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", corSkin.id, resolucaoSkin.id, arquivoSkin.id);
-                                    ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Atualizador.Utils.Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
+                                    ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
                                     imagem.Dispose();
-                                    Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
-                                    Atualizador.BD.ConexaoFactory.GetConexaoPaf().Executar(sql, parametroImagem);
-                                    Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
-                                    Atualizador.Utils.Funcoes.ExcluirArquivo(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo));
+                                    ConexaoFactory.GetConexaoPaf().Abrir();
+                                    ConexaoFactory.GetConexaoPaf().Executar(sql, parametroImagem);
+                                    ConexaoFactory.GetConexaoPaf().Fechar();
+                                    Funcoes.ExcluirArquivo(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo));
                                 }
-                                else if (arquivoSkin.arquivo != "30_INFO_ADICIONAL.jpg" && resolucaoSkin.resolucao != "UNIVERSAL")
+                                else if (arquivoSkin.arquivo != "30_INFO_ADICIONAL.jpg" && resolucaoSkin.resolucao != Constantes.RESOLUCAO_UNIVERSAL)
                                 {
                                     Image imagem = Image.FromFile(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo).Replace('\\', Path.DirectorySeparatorChar));
                                     string sql = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", corSkin.id, resolucaoSkin.id, arquivoSkin.id);
-                                    ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Atualizador.Utils.Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
+                                    ParametroImagem parametroImagem = new ParametroImagem("@Imagem", Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
                                     imagem.Dispose();
-                                    Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
-                                    Atualizador.BD.ConexaoFactory.GetConexaoPaf().Executar(sql, parametroImagem);
-                                    Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
-                                    Atualizador.Utils.Funcoes.ExcluirArquivo(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo));
+                                    ConexaoFactory.GetConexaoPaf().Abrir();
+                                    ConexaoFactory.GetConexaoPaf().Executar(sql, parametroImagem);
+                                    ConexaoFactory.GetConexaoPaf().Fechar();
+                                    Funcoes.ExcluirArquivo(String.Format(@"{0}{1}\{2}\{3}", ObterDiretorioSkins(), resolucaoSkin.resolucao, corSkin.cor, arquivoSkin.arquivo));
                                 }
                             }
                         }
@@ -280,14 +280,14 @@ namespace Atualizador.Objetos.Atualizacoes
         private void DeletarImagensBanco()
         {
             String sql = "DELETE FROM EN0630";
-            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Abrir();
-            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Executar(sql, null);
-            Atualizador.BD.ConexaoFactory.GetConexaoPaf().Fechar();
+            ConexaoFactory.GetConexaoPaf().Abrir();
+            ConexaoFactory.GetConexaoPaf().Executar(sql, null);
+            ConexaoFactory.GetConexaoPaf().Fechar();
         }
 
         private void ExtrairImagensQuadator()
         {
-            Atualizador.Utils.Funcoes.ExtrairArquivoZip(String.Format(@"{0}Skins.zip", ObterDiretorioSkins()), ObterDiretorioSkins(), "Skins");
+            Funcoes.ExtrairArquivoZip(String.Format(@"{0}Skins.zip", ObterDiretorioSkins()), ObterDiretorioSkins(), "Skins");
         }
 
         public void RealizarBackup(string versaoAtual)
@@ -311,8 +311,8 @@ namespace Atualizador.Objetos.Atualizacoes
         }
         private void IniciarPararServicoFireBirdWindows(Boolean pararServico)
         {
-            string nomeServico = "FirebirdGuardianDefaultInstance";
-            string nomeServico2 = "FirebirdServerDefaultInstance";
+            string nomeServicoGuardian = "FirebirdGuardianDefaultInstance";
+            string nomeServicoServidor = "FirebirdServerDefaultInstance";
 
             Process p = new Process();
             p.StartInfo = new ProcessStartInfo
@@ -330,13 +330,13 @@ namespace Atualizador.Objetos.Atualizacoes
 
             if (pararServico)
             {
-                p.StandardInput.WriteLine(String.Format("net stop {0}", nomeServico));
-                p.StandardInput.WriteLine(String.Format("net stop {0}", nomeServico2));
+                p.StandardInput.WriteLine(String.Format("net stop {0}", nomeServicoGuardian));
+                p.StandardInput.WriteLine(String.Format("net stop {0}", nomeServicoServidor));
             }
             else
             {
-                p.StandardInput.WriteLine(String.Format("net start {0}", nomeServico));
-                p.StandardInput.WriteLine(String.Format("net start {0}", nomeServico2));
+                p.StandardInput.WriteLine(String.Format("net start {0}", nomeServicoGuardian));
+                p.StandardInput.WriteLine(String.Format("net start {0}", nomeServicoServidor));
             }
             p.StandardInput.Close();
             p.WaitForExit();
@@ -357,45 +357,45 @@ namespace Atualizador.Objetos.Atualizacoes
 
         private string ObterDiretorioDLLs()
         {
-            return Atualizador.Utils.Funcoes.ObterDiretorioAtualizacao() + "PAF\\DLLs\\";
+            return Funcoes.ObterDiretorioAtualizacao() + "PAF\\DLLs\\";
         }
 
         private string ObterDiretorioSkins()
         {
-            return Atualizador.Utils.Funcoes.ObterDiretorioAtualizacao() + "PAF\\Skins\\";
+            return Funcoes.ObterDiretorioAtualizacao() + "PAF\\Skins\\";
         }
         private string ObterDiretorioSchema()
         {
-            return Atualizador.Utils.Funcoes.ObterDiretorioAtualizacao() + "PAF\\Schema\\";
+            return Funcoes.ObterDiretorioAtualizacao() + "PAF\\Schema\\";
         }
 
         private void MoverArquivo(string aplicativo, string diretorioComplementar, bool diretorioComplementarCompleto = false)
         {
-            string origem = String.Format("{0}PAF\\{1}", Atualizador.Utils.Funcoes.ObterDiretorioAtualizacao(), aplicativo);
+            string origem = String.Format("{0}PAF\\{1}", Funcoes.ObterDiretorioAtualizacao(), aplicativo);
             string destino = diretorioComplementarCompleto ? diretorioComplementar : diretorioAplicacao + diretorioComplementar;
-            Atualizador.Utils.Funcoes.ValidarContraBarraDiretorio(ref destino);
+            Funcoes.ValidarContraBarraDiretorio(ref destino);
             destino += aplicativo;
-            Atualizador.Utils.Funcoes.CopiarArquivo(origem, destino, false);
-            Atualizador.Utils.Funcoes.ExcluirArquivo(origem);
+            Funcoes.CopiarArquivo(origem, destino, false);
+            Funcoes.ExcluirArquivo(origem);
         }
 
         private void MoverArquivo(string diretorioOrigem, string diretorioDestino, string aplicativo)
         {
-            string origem = String.Format(@"{0}PAF\{1}\{2}", Atualizador.Utils.Funcoes.ObterDiretorioAtualizacao(), diretorioOrigem, aplicativo);
+            string origem = String.Format(@"{0}PAF\{1}\{2}", Funcoes.ObterDiretorioAtualizacao(), diretorioOrigem, aplicativo);
             string destino = String.Format(@"{0}{1}\{2}", diretorioAplicacao, diretorioDestino, aplicativo);
-            Atualizador.Utils.Funcoes.CopiarArquivo(origem, destino, false);
-            Atualizador.Utils.Funcoes.ExcluirArquivo(origem);
+            Funcoes.CopiarArquivo(origem, destino, false);
+            Funcoes.ExcluirArquivo(origem);
         }
         
         private void RealizarBackupApp(string aplicativo, string diretorioComplementar)
         {
             try
             {
-                string destino = Atualizador.Utils.Funcoes.ObterDiretorioBackup(false) + aplicativo;
+                string destino = Funcoes.ObterDiretorioBackup(false) + aplicativo;
                 string origem = diretorioAplicacao + diretorioComplementar;
-                Atualizador.Utils.Funcoes.ValidarContraBarraDiretorio(ref origem);
+                Funcoes.ValidarContraBarraDiretorio(ref origem);
                 origem += aplicativo;
-                Atualizador.Utils.Funcoes.CopiarArquivo(origem, destino, false);
+                Funcoes.CopiarArquivo(origem, destino, false);
             }
             catch (Exception)
             {
