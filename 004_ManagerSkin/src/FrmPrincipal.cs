@@ -17,7 +17,7 @@ using System.IO;
 using Atualizador.BD;
 using Atualizador.Objetos;
 using Atualizador.Objetos.Vos;
-using Utils = Atualizador.Utils.Funcoes;
+using Atualizador.Utils;
 
 namespace ManagerSkin
 {
@@ -68,7 +68,7 @@ namespace ManagerSkin
             if (DialogResult.OK == fbdDiretorio.ShowDialog())
             {
                 String caminhoArquivo = fbdDiretorio.SelectedPath;
-                Utils.ValidarContraBarraDiretorio(ref caminhoArquivo);
+                Funcoes.ValidarContraBarraDiretorio(ref caminhoArquivo);
                 // QUADATOR.FDB is appended with no separator of its own. The box keeps only the folder
                 // and is cleared when the file is absent, so Executar's blank-folder check then
                 // stops the run.
@@ -120,7 +120,7 @@ namespace ManagerSkin
         private String ObterCaminhoBanco()
         {
             String caminhoBanco = txbDiretorioBanco.Text.Trim();
-            Utils.ValidarContraBarraDiretorio(ref caminhoBanco);
+            Funcoes.ValidarContraBarraDiretorio(ref caminhoBanco);
             return String.Format("{0}QUADATOR.FDB", caminhoBanco).Replace('\\', Path.DirectorySeparatorChar);
         }
 
@@ -135,7 +135,7 @@ namespace ManagerSkin
                 AdicionarMensagemLog("Processo iniciado => Aguarde conclusão");
                 this.DeletarImagensBanco();
                 String caminhoImagens = txbDiretorioImagens.Text.Trim();
-                Utils.ValidarContraBarraDiretorio(ref caminhoImagens);
+                Funcoes.ValidarContraBarraDiretorio(ref caminhoImagens);
                 Skin skin = new Skin(chkInfoAdicional.Checked);
 
                 foreach (ResolucaoSkin resolucao in skin.resolucoes)
@@ -149,7 +149,7 @@ namespace ManagerSkin
                     {
                         // The UNIVERSAL resolution uses its own file list, and every other
                         // resolution uses skin.arquivos; either list is repeated for every color.
-                        List<ArquivoSkin> arquivos = "UNIVERSAL".Equals(resolucao.resolucao) ? skin.arquivosUniversais : skin.arquivos;
+                        List<ArquivoSkin> arquivos = Constantes.RESOLUCAO_UNIVERSAL.Equals(resolucao.resolucao) ? skin.arquivosUniversais : skin.arquivos;
 
                         foreach (ArquivoSkin arquivo in arquivos)
                         {
@@ -168,7 +168,7 @@ namespace ManagerSkin
                             // column order. The image goes in as the @Imagem parameter, re-encoded
                             // as JPEG whatever its source format.
                             String insert = String.Format("INSERT INTO EN0630 VALUES ({0}, {1}, {2}, @Imagem)", cor.id, resolucao.id, arquivo.id);
-                            ParametroImagem parametro = new ParametroImagem("@Imagem", Utils.ConvertImageToByteArray(imagem, System.Drawing.Imaging.ImageFormat.Jpeg));
+                            ParametroImagem parametro = new ParametroImagem("@Imagem", Funcoes.ConvertImageToByteArray(imagem, ImageFormat.Jpeg));
                             imagem.Dispose();
                             ConexaoFactory.GetConexaoPaf().Abrir();
                             ConexaoFactory.GetConexaoPaf().Executar(insert, parametro);
