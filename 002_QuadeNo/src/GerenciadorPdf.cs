@@ -18,7 +18,7 @@ namespace QuadeNo
             }
             catch (System.Exception e)
             {
-                retorno.AtualizarExecao(e);
+                retorno.AtualizarExcecao(e);
             }
 
             return JsonConvert.SerializeObject(retorno);
@@ -36,7 +36,7 @@ namespace QuadeNo
             }
             catch (System.Exception e)
             {
-                retorno.AtualizarExecao(e);
+                retorno.AtualizarExcecao(e);
             }
 
             return JsonConvert.SerializeObject(retorno);
@@ -56,7 +56,7 @@ namespace QuadeNo
             }
             catch (System.Exception e)
             {
-                retorno.AtualizarExecao(e);
+                retorno.AtualizarExcecao(e);
             }
 
             return JsonConvert.SerializeObject(retorno);

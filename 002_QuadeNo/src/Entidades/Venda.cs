@@ -79,19 +79,19 @@ namespace QuadeNo.Entidades
             }
         }
         // Emissão em homologação informa ao cliente a partir da impressão
-        public bool emitidoHomologacao => 2.Equals(ambienteEmissao);
+        public bool emitidoHomologacao => Constantes.AMBIENTE_HOMOLOGACAO.Equals(ambienteEmissao);
         // Emissão em contingência
-        public bool emitidoContingencia => !1.Equals(formaEmissao);
+        public bool emitidoContingencia => !Constantes.FORMA_EMISSAO_NORMAL.Equals(formaEmissao);
         // Serie Documento Formatada - Retorno: NFC-e nº: xxxx   Série: x   Emissão: dd/mm/yyyy - HH:mm:ss
-        public string serieDocumentoFormatada => $"NFC-e nº: {serieDocumento.numero.ToString().PadLeft(9, '0')}   Série: {serieDocumento.serie}   Emissão: {dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}";
+        public string serieDocumentoFormatada => $"NFC-e nº: {serieDocumento.numero.ToString().PadLeft(9, '0')}   Série: {serieDocumento.serie}   Emissão: {dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}";
         // Número do documento apenas - xxxxxx
         public string numeroDocumento => serieDocumento.numero.ToString();
         //Data de autorização do documento fiscal
-        public string dataAutorizacaoFormatada => $"Data de autorização: {Convert.ToDateTime(dataAutorizacaoXml).ToString("dd/MM/yyyy - HH:mm:ss")}";
+        public string dataAutorizacaoFormatada => $"Data de autorização: {Convert.ToDateTime(dataAutorizacaoXml).ToString(Constantes.FORMATO_DATA_HORA_TRACO)}";
         //Retorno do protocolo da Sefaz - Protocolo de autorização 12345678 – 01/01/2017 12:00:00
-        public string protocoloFormatado => $"Protocolo de autorização {protocoloAutorizacao} - {dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}";
+        public string protocoloFormatado => $"Protocolo de autorização {protocoloAutorizacao} - {dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}";
         //Retorno do protocolo da Sefaz de cancelamento - Protocolo de Cancelamento 12345678 – 01/01/2017 12:00:00
-        public string protocoloCancelamentoFormatado => $"Protocolo de Cancelamento {protocoloCancelamento} - {dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}"; 
+        public string protocoloCancelamentoFormatado => $"Protocolo de Cancelamento {protocoloCancelamento} - {dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}"; 
         //Formatar Retorno formatado
         public string chaveAutorizacaoFormatada => Funcoes.FormatarChaveAutorizacao(chaveAutorizacao);
     }

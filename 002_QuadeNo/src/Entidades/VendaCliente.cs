@@ -23,7 +23,7 @@ namespace QuadeNo.Entidades
                 {
                     return "CONSUMIDOR NÃO IDENTIFICADO";
                 }
-                return $"{(14.Equals(cpfCnpj?.Length) ? "CNPJ" : "CPF")} : {Funcoes.FormatarCPFCNPJ(cpfCnpj)} {(string.IsNullOrWhiteSpace(nomeRazao) ? "" : $"   Nome: {nomeRazao}")}";
+                return $"{(Constantes.TAMANHO_CNPJ.Equals(cpfCnpj?.Length) ? "CNPJ" : "CPF")} : {Funcoes.FormatarCPFCNPJ(cpfCnpj)} {(string.IsNullOrWhiteSpace(nomeRazao) ? "" : $"   Nome: {nomeRazao}")}";
             }
         }
         public string enderecoFormatado

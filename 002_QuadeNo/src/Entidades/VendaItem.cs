@@ -45,9 +45,9 @@ namespace QuadeNo.Entidades
         //Atributos de controle
         public bool cancelado { get; set; }
         public decimal totalTributos { get; set; }
-        public decimal valorLiquido => Funcoes.FormatarDecimal(quantidade * valorUnitario, 2) - Funcoes.FormatarDecimal(quantidade * valorDesconto, 2) + Funcoes.FormatarDecimal(quantidade * valorOutrasDespesas, 2) - totalDescontoPromocional;// Descontos Acrescimos são calculados após rateio
+        public decimal valorLiquido => Funcoes.FormatarDecimal(quantidade * valorUnitario, Constantes.NUMERO_DECIMAIS_VALOR) - Funcoes.FormatarDecimal(quantidade * valorDesconto, Constantes.NUMERO_DECIMAIS_VALOR) + Funcoes.FormatarDecimal(quantidade * valorOutrasDespesas, Constantes.NUMERO_DECIMAIS_VALOR) - totalDescontoPromocional;// Descontos Acrescimos são calculados após rateio
         public decimal valorTotalDesconto => (quantidade * valorDesconto) + totalDescontoPromocional;
-        public decimal valorTotalAcrescimo => Funcoes.FormatarDecimal(quantidade * valorOutrasDespesas, 2);// Sempre Arredonda valor
+        public decimal valorTotalAcrescimo => Funcoes.FormatarDecimal(quantidade * valorOutrasDespesas, Constantes.NUMERO_DECIMAIS_VALOR);// Sempre Arredonda valor
         public bool PossuiAlteracaoValor()
         {
             return valorOutrasDespesas != 0 || valorDesconto != 0 || totalDescontoPromocional != 0;
@@ -56,6 +56,6 @@ namespace QuadeNo.Entidades
         {
             return valorLiquido + totalRateioAcrescimo - totalRateioDesconto;
         }
-        public decimal valorBruto => Funcoes.FormatarDecimal(quantidade * valorUnitario, 2);
+        public decimal valorBruto => Funcoes.FormatarDecimal(quantidade * valorUnitario, Constantes.NUMERO_DECIMAIS_VALOR);
     }
 }

@@ -85,7 +85,7 @@ namespace QuadeNo.Impressoes
 			}
 			catch (Exception e)
 			{
-				retorno.AtualizarExecao(e);
+				retorno.AtualizarExcecao(e);
 			}
 
 			return retorno;
@@ -110,7 +110,7 @@ namespace QuadeNo.Impressoes
 			}
 			catch (Exception e)
 			{
-				retorno.AtualizarExecao(e);
+				retorno.AtualizarExcecao(e);
 			}
 
 			return retorno;
@@ -183,7 +183,7 @@ namespace QuadeNo.Impressoes
 			}
 			catch (Exception e)
 			{
-				retorno.AtualizarExecao(e);
+				retorno.AtualizarExcecao(e);
 			}
 
 			return retorno;
@@ -197,7 +197,7 @@ namespace QuadeNo.Impressoes
 
 		/// <summary>
 		/// Uses the two-copy layout, whose subreports receive their data from
-		/// DemoSubreportProcessingEventHandler.
+		/// ProcessarSubreport.
 		/// </summary>
 		private void DefinirParametrosPreVendaDuasVias(Impressao impressao, Boolean viaCliente)
 		{
@@ -205,15 +205,15 @@ namespace QuadeNo.Impressoes
 			reportViewer.LocalReport.SetParameters(new ReportParameter("viaConsumidor", viaCliente ? "true" : "false"));
 
 			//Recuperando uma referencia o subreport;
-			this.reportViewer.LocalReport.SubreportProcessing -= new SubreportProcessingEventHandler(DemoSubreportProcessingEventHandler);
-			this.reportViewer.LocalReport.SubreportProcessing += new SubreportProcessingEventHandler(DemoSubreportProcessingEventHandler);
+			this.reportViewer.LocalReport.SubreportProcessing -= new SubreportProcessingEventHandler(ProcessarSubreport);
+			this.reportViewer.LocalReport.SubreportProcessing += new SubreportProcessingEventHandler(ProcessarSubreport);
 		}
 
 		/// <summary>
 		/// Supplies each subreport with the five datasets it requests by name, taken from the
 		/// form's binding sources.
 		/// </summary>
-		private void DemoSubreportProcessingEventHandler(object sender, SubreportProcessingEventArgs e)
+		private void ProcessarSubreport(object sender, SubreportProcessingEventArgs e)
 		{
 			e.DataSources.Add(new ReportDataSource("EmpresaDataSet", this.EmpresaBindingSource));
 			e.DataSources.Add(new ReportDataSource("ItemDataSet", this.VendaItemBindingSource));
@@ -241,7 +241,7 @@ namespace QuadeNo.Impressoes
 				// second copy.
 				if (Constantes.AMBIENTE_HOMOLOGACAO.Equals(impressao.venda.ambienteEmissao) && impressao.venda.cliente != null)
 				{
-					impressao.venda.cliente.nomeRazao = "NF-E EMITIDA EM AMBIENTE DE HOMOLOGACAO - SEM VALOR FISCAL";
+					impressao.venda.cliente.nomeRazao = Constantes.RAZAO_CLIENTE_HOMOLOGACAO_NFE;
 				}
 
 				log.Info("impressao......");
@@ -258,7 +258,7 @@ namespace QuadeNo.Impressoes
 					impressao.imprimeDuasVias = false;
 					impressao.venda.viaImpressao = TViaImpressao.ESTABELECIMENTO;
 					Retorno retornoEstabelecimento = this.ImprimirNfce(impressao);
-					if (retornoEstabelecimento.codigo != 1)
+					if (retornoEstabelecimento.codigo != Constantes.COD_SUCESSO)
 						retorno = retornoEstabelecimento;
 				}
 
@@ -267,7 +267,7 @@ namespace QuadeNo.Impressoes
 			{
 				log.Info(e.Message);
 				log.Info(e.InnerException);
-				retorno.AtualizarExecao(e);
+				retorno.AtualizarExcecao(e);
 			}
 
 			return retorno;
@@ -288,7 +288,7 @@ namespace QuadeNo.Impressoes
 
 				if (Constantes.AMBIENTE_HOMOLOGACAO.Equals(impressao.venda.ambienteEmissao) && impressao.venda.cliente != null)
 				{
-					impressao.venda.cliente.nomeRazao = "NF-E EMITIDA EM AMBIENTE DE HOMOLOGACAO - SEM VALOR FISCAL";
+					impressao.venda.cliente.nomeRazao = Constantes.RAZAO_CLIENTE_HOMOLOGACAO_NFE;
 				}
 
 				DefinirDataSources(impressao, false);
@@ -306,7 +306,7 @@ namespace QuadeNo.Impressoes
 			}
 			catch (Exception e)
 			{
-				retorno.AtualizarExecao(e);
+				retorno.AtualizarExcecao(e);
 			}
 
 			return retorno;

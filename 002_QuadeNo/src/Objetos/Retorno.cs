@@ -10,7 +10,7 @@ namespace QuadeNo.Objetos
         public string valor { get; set; }
         public Retorno() 
         {
-            codigo = 1;
+            codigo = Constantes.COD_SUCESSO;
             mensagem = String.Empty;
             valor = String.Empty;
         }
@@ -22,9 +22,9 @@ namespace QuadeNo.Objetos
             this.valor = valor;
         }
 
-        public void AtualizarExecao(Exception ex)
+        public void AtualizarExcecao(Exception ex)
         {
-            codigo = -1;
+            codigo = Constantes.COD_EXCECAO;
             mensagem = Funcoes.GetDetalhamentoException(ex);
             valor = String.Empty;
         }

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using System.Windows.Forms;
 using QuadeNo.Entidades;
 using QuadeNo.Objetos;
 using ZXing;
@@ -38,7 +37,7 @@ namespace QuadeNo.Utils
                 return string.Empty;
             }
 
-            if (14.Equals(cpfCnpj?.Length))
+            if (Constantes.TAMANHO_CNPJ.Equals(cpfCnpj?.Length))
             {
                 return FormatarCNPJ(cpfCnpj);
             }
@@ -59,7 +58,7 @@ namespace QuadeNo.Utils
 
         public static decimal CalcularTotaisTributos(decimal valorItem, decimal valorTipoTributo)
         {
-            return FormatarDecimal(valorItem * (valorTipoTributo / 100m), 2);
+            return FormatarDecimal(valorItem * (valorTipoTributo / 100m), Constantes.NUMERO_DECIMAIS_VALOR);
         }
 
         public static decimal FormatarDecimal(decimal valor, int numeroDecimais = 2)
@@ -73,7 +72,7 @@ namespace QuadeNo.Utils
                 string valorFormatado = partesValor[0] + separadorDecimal;
                 if (partesValor.Length > 1)
                 {
-                    valorFormatado += partesValor[1].ToString().PadRight(numeroDecimais, '0').Substring(0, numeroDecimais);
+                    valorFormatado += partesValor[1].PadRight(numeroDecimais, '0').Substring(0, numeroDecimais);
                 }
                 else
                 {
@@ -132,7 +131,7 @@ namespace QuadeNo.Utils
 
         public static string ObterDiretorioLocal()
         {
-            string diretorioPadrao = AppDomain.CurrentDomain.BaseDirectory.ToString();
+            string diretorioPadrao = AppDomain.CurrentDomain.BaseDirectory;
             ValidarContraBarraDiretorio(ref diretorioPadrao);
             return diretorioPadrao;
         }
@@ -173,8 +172,8 @@ namespace QuadeNo.Utils
 
         public static string GerarHashQRCODENFCe(string conteudo)
         {
-            using (SHA1CryptoServiceProvider cryptoTtransformSHA1 = new SHA1CryptoServiceProvider())
-                return BitConverter.ToString(cryptoTtransformSHA1.ComputeHash(Encoding.Default.GetBytes(conteudo)));
+            using (SHA1CryptoServiceProvider cryptoTransformSHA1 = new SHA1CryptoServiceProvider())
+                return BitConverter.ToString(cryptoTransformSHA1.ComputeHash(Encoding.Default.GetBytes(conteudo)));
         }
 
         public static string GetDetalhamentoException(System.Exception ex)
@@ -202,8 +201,8 @@ namespace QuadeNo.Utils
         public static string GerarQRCODESAT(Venda venda)
         {
             string conteudo = $"{venda?.chaveAutorizacao ?? string.Empty}|" +
-                              $"{venda.dataHoraEmissao.ToString("yyyyMMddHHmmss")}|" +
-                              $"{FormatarDecimalEUA(venda.totalLiquido, 2)}|";
+                              $"{venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_SAT)}|" +
+                              $"{FormatarDecimalEUA(venda.totalLiquido, Constantes.NUMERO_DECIMAIS_VALOR)}|";
 
             conteudo += $"{venda.cliente?.cpfCnpj ?? string.Empty}|{venda.assinaturaQrCode}";
             return conteudo;
@@ -214,9 +213,6 @@ namespace QuadeNo.Utils
             try
             {
                 BarcodeWriter barcode = new BarcodeWriter();
-                TextBox txt = new TextBox();
-                txt.Text = conteudo;
-                txt.Font = new System.Drawing.Font("Arial", 10, System.Drawing.GraphicsUnit.Point);
                 EncodingOptions options = new EncodingOptions
                 {
                     Width = width,
@@ -225,7 +221,7 @@ namespace QuadeNo.Utils
                 };
                 barcode.Options = options;
                 barcode.Format = BarcodeFormat.QR_CODE;
-                using (System.Drawing.Bitmap imagem = barcode.Write(txt.Text))
+                using (System.Drawing.Bitmap imagem = barcode.Write(conteudo))
                     return new System.Drawing.Bitmap(imagem, width, height);
             }
             catch
@@ -256,7 +252,7 @@ namespace QuadeNo.Utils
         private static string GerarUrlQRCODENFCe(Venda venda, int ambienteEmissao, string fusoHorario, bool incluiCSC = false)
         {
             string url = $"chNFe={venda?.chaveAutorizacao ?? string.Empty}&" +
-                         $"nVersao={"100"}&" +
+                         $"nVersao={Constantes.VERSAO_QR_CODE}&" +
                          $"tpAmb={ambienteEmissao}";
 
             if (!string.IsNullOrWhiteSpace(venda.cliente?.cpfCnpj))
@@ -265,8 +261,8 @@ namespace QuadeNo.Utils
             }
 
             url += $"&dhEmi={ConverteStringParaHexadecimal($"{venda.dataHoraEmissao:yyyy-MM-ddTHH:mm:ss}{fusoHorario.Trim()}")?.ToLower()}" +
-                   $"&vNF={FormatarDecimalEUA(venda.valorTotalAutorizado, 2)}" +
-                   $"&vICMS={FormatarDecimalEUA(venda.valorICMS, 2)}";
+                   $"&vNF={FormatarDecimalEUA(venda.valorTotalAutorizado, Constantes.NUMERO_DECIMAIS_VALOR)}" +
+                   $"&vICMS={FormatarDecimalEUA(venda.valorICMS, Constantes.NUMERO_DECIMAIS_VALOR)}";
 
             url += $"&digVal={ConverteStringParaHexadecimal(venda.digitValue, false)?.ToLower()}" +
                         $"&cIdToken={venda.token}";
@@ -278,9 +274,6 @@ namespace QuadeNo.Utils
         {
             try
             {
-                TextBox txt = new TextBox();
-                txt.Text = conteudo;
-                txt.Font = new System.Drawing.Font("Arial", 10, System.Drawing.GraphicsUnit.Point);
                 EncodingOptions options = new EncodingOptions
                 {
                     Width = width,
@@ -293,7 +286,7 @@ namespace QuadeNo.Utils
                 barcode.Options = options;
                 barcode.Format = BarcodeFormat.CODE_128;
 
-                using (System.Drawing.Bitmap imagem = barcode.Write(txt.Text))
+                using (System.Drawing.Bitmap imagem = barcode.Write(conteudo))
                     return new System.Drawing.Bitmap(imagem, width, height);
             }
             catch
