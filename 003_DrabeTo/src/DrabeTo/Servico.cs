@@ -8,7 +8,6 @@ using DrabeTo.Objetos;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using DrabeTo.Utils;
-using DrabeTo.Formularios;
 using DrabeTo.Objetos.Enums;
 using log4net;
 
@@ -16,7 +15,7 @@ namespace DrabeTo
 {
 	public class Servico : IServico
 	{
-		private DrabeTo.Impressoes.ImpressaoBase impressao;
+		private ImpressaoBase impressao;
 		private static readonly ILog log = LogManager.GetLogger( MethodBase.GetCurrentMethod().DeclaringType );
 
 		private Venda CriarVendaTeste()
@@ -171,7 +170,7 @@ namespace DrabeTo
 			d.empresa.razaoSocial = "EMPRESA EXEMPLO LTDA";
 			d.empresa.nomeFantasia = "EMPRESA EXEMPLO";
 
-			d.tipoSolucao = DrabeTo.Objetos.Enums.TSolucao.NFCE;
+			d.tipoSolucao = TSolucao.NFCE;
 			d.fusoHorario = "-03:00";
 
 			d.documentoVinculado = new DocumentoVinculado();
@@ -192,7 +191,6 @@ namespace DrabeTo
 
 			documento.dadosImpressora = dadosImpressora;
 
-			SerieDocumento serie = new SerieDocumento();
 			documento.venda.serieDocumento = new SerieDocumento();
 			documento.venda.serieDocumento.serie = 5;
 			documento.venda.serieDocumento.numero = 738;
@@ -255,7 +253,7 @@ namespace DrabeTo
 		{
 			if( impressora == null )
 			{
-				throw new DrabeTo.Excecoes.ValidacaoException( "Dados da impressora não informados" );
+				throw new ValidacaoException( "Dados da impressora não informados" );
 			}
 
 			if( !impressora.impressaoSpool )
@@ -274,20 +272,20 @@ namespace DrabeTo
 			this.impressao.Configurar( impressora );
 		}
 
-		private DrabeTo.Impressoes.ImpressaoBase GetImpressoraDll( string impressora )
+		private ImpressaoBase GetImpressoraDll( string impressora )
 		{
 			switch( impressora )
 			{
-				case "BEMATECH":
-					return new DrabeTo.Impressoes.Bematech();
-				case "DARUMA":
-					return new DrabeTo.Impressoes.Daruma();
-				case "ELGIN":
-					return new DrabeTo.Impressoes.Elgin();
-				case "EPSON":
-					return new DrabeTo.Impressoes.Epson();
+				case Constantes.BEMATECH:
+					return new Bematech();
+				case Constantes.DARUMA:
+					return new Daruma();
+				case Constantes.ELGIN:
+					return new Elgin();
+				case Constantes.EPSON:
+					return new Epson();
 				default:
-					throw new DrabeTo.Excecoes.ValidacaoException( string.Format( "Fabricante inválido" ) );
+					throw new ValidacaoException( "Fabricante inválido" );
 			}
 		}
 
@@ -307,7 +305,7 @@ namespace DrabeTo
 
 				if( documento.venda.emitidoContingencia )
 				{
-					imprimirVendaEmitidaContingencia( documento );
+					ImprimirVendaEmitidaContingencia( documento );
 				}
 				else
 				{
@@ -316,11 +314,11 @@ namespace DrabeTo
 			}
 			catch( ValidacaoException e )
 			{
-				ret.Atualizar( 0, e.Message );
+				ret.Atualizar( Constantes.COD_ERRO, e.Message );
 			}
 			catch( Exception e )
 			{
-				ret.Atualizar( -1, e.Message );
+				ret.Atualizar( Constantes.COD_EXCECAO, e.Message );
 			}
 
 			return JsonConvert.SerializeObject( ret );
@@ -343,17 +341,17 @@ namespace DrabeTo
 			}
 			catch( ValidacaoException e )
 			{
-				ret.Atualizar( 0, e.Message );
+				ret.Atualizar( Constantes.COD_ERRO, e.Message );
 			}
 			catch( Exception e )
 			{
-				ret.Atualizar( -1, e.Message );
+				ret.Atualizar( Constantes.COD_EXCECAO, e.Message );
 			}
 
 			return JsonConvert.SerializeObject( ret );
 		}
 
-		private void imprimirVendaEmitidaContingencia( Impressao documento )
+		private void ImprimirVendaEmitidaContingencia( Impressao documento )
 		{
 			log.Info( "inicio" );
 
@@ -377,11 +375,11 @@ namespace DrabeTo
 			}
 			catch( ValidacaoException e )
 			{
-				ret.Atualizar( 0, e.Message );
+				ret.Atualizar( Constantes.COD_ERRO, e.Message );
 			}
 			catch( Exception e )
 			{
-				ret.Atualizar( -1, e.Message );
+				ret.Atualizar( Constantes.COD_EXCECAO, e.Message );
 			}
 
 			return JsonConvert.SerializeObject( ret );
@@ -401,19 +399,19 @@ namespace DrabeTo
 				documento.venda = this.CriarVendaTeste();
 
 				documento.detalhamento.fusoHorario = "-03:00";
-				documento.detalhamento.tipoSolucao = DrabeTo.Objetos.Enums.TSolucao.NFCE;
+				documento.detalhamento.tipoSolucao = TSolucao.NFCE;
 
 				this.impressao.AdicionarVendaFila( documento );
 			}
 			catch( ValidacaoException e )
 			{
 				log.Error( e );
-				ret.Atualizar( 0, e.Message );
+				ret.Atualizar( Constantes.COD_ERRO, e.Message );
 			}
 			catch( Exception e )
 			{
 				log.Error( e );
-				ret.Atualizar( -1, e.Message );
+				ret.Atualizar( Constantes.COD_EXCECAO, e.Message );
 			}
 
 			return JsonConvert.SerializeObject( ret );
@@ -434,11 +432,11 @@ namespace DrabeTo
 			}
 			catch( ValidacaoException e )
 			{
-				ret.Atualizar( 0, e.Message );
+				ret.Atualizar( Constantes.COD_ERRO, e.Message );
 			}
 			catch( Exception e )
 			{
-				ret.Atualizar( -1, e.Message );
+				ret.Atualizar( Constantes.COD_EXCECAO, e.Message );
 			}
 
 			return JsonConvert.SerializeObject( ret );
@@ -459,11 +457,11 @@ namespace DrabeTo
 			}
 			catch( ValidacaoException e )
 			{
-				ret.Atualizar( 0, e.Message );
+				ret.Atualizar( Constantes.COD_ERRO, e.Message );
 			}
 			catch( Exception e )
 			{
-				ret.Atualizar( -1, e.Message );
+				ret.Atualizar( Constantes.COD_EXCECAO, e.Message );
 			}
 
 			return JsonConvert.SerializeObject( ret );
@@ -483,11 +481,11 @@ namespace DrabeTo
 			}
 			catch( ValidacaoException e )
 			{
-				ret.Atualizar( 0, e.Message );
+				ret.Atualizar( Constantes.COD_ERRO, e.Message );
 			}
 			catch( Exception e )
 			{
-				ret.Atualizar( -1, e.Message );
+				ret.Atualizar( Constantes.COD_EXCECAO, e.Message );
 			}
 
 			return JsonConvert.SerializeObject( ret );
@@ -496,7 +494,6 @@ namespace DrabeTo
 		public string ConsultarImpressorasCadastradas()
 		{
 			this.GerenciarRegistros();
-			FrmImpressao form = new FrmImpressao();
 
 			return JsonConvert.SerializeObject( Funcoes.CarregarListaDeImpressoras() );
 		}
@@ -512,20 +509,20 @@ namespace DrabeTo
 			{
 				log.Info( "inicio" );
 
-				RegistryKey origem1 = Registry.Users.CreateSubKey( @".DEFAULT\Software\Microsoft\Windows NT\CurrentVersion\Devices" );
-				RegistryKey origem2 = Registry.Users.CreateSubKey( @".DEFAULT\Software\Microsoft\Windows NT\CurrentVersion\PrinterPorts" );
-				RegistryKey origem3 = Registry.Users.CreateSubKey( @".DEFAULT\Software\Microsoft\Windows NT\CurrentVersion\Windows" );
-				RegistryKey origem4 = Registry.Users.CreateSubKey( @".DEFAULT\Printers\Connections" );
+				RegistryKey destinoDispositivos = Registry.Users.CreateSubKey( @".DEFAULT\Software\Microsoft\Windows NT\CurrentVersion\Devices" );
+				RegistryKey destinoPortas = Registry.Users.CreateSubKey( @".DEFAULT\Software\Microsoft\Windows NT\CurrentVersion\PrinterPorts" );
+				RegistryKey destinoWindows = Registry.Users.CreateSubKey( @".DEFAULT\Software\Microsoft\Windows NT\CurrentVersion\Windows" );
+				RegistryKey destinoConexoes = Registry.Users.CreateSubKey( @".DEFAULT\Printers\Connections" );
 
-				RegistryKey destino1 = Registry.CurrentUser.OpenSubKey( @"Software\Microsoft\Windows NT\CurrentVersion\Devices" );
-				RegistryKey destino2 = Registry.CurrentUser.OpenSubKey( @"Software\Microsoft\Windows NT\CurrentVersion\PrinterPorts" );
-				RegistryKey destino3 = Registry.CurrentUser.OpenSubKey( @"Software\Microsoft\Windows NT\CurrentVersion\Windows" );
-				RegistryKey destino4 = Registry.CurrentUser.OpenSubKey( @"Printers\Connections" );
+				RegistryKey origemDispositivos = Registry.CurrentUser.OpenSubKey( @"Software\Microsoft\Windows NT\CurrentVersion\Devices" );
+				RegistryKey origemPortas = Registry.CurrentUser.OpenSubKey( @"Software\Microsoft\Windows NT\CurrentVersion\PrinterPorts" );
+				RegistryKey origemWindows = Registry.CurrentUser.OpenSubKey( @"Software\Microsoft\Windows NT\CurrentVersion\Windows" );
+				RegistryKey origemConexoes = Registry.CurrentUser.OpenSubKey( @"Printers\Connections" );
 
-				this.AtualizarRegistro( destino1, origem1 );
-				this.AtualizarRegistro( destino2, origem2 );
-				this.AtualizarRegistro( destino3, origem3 );
-				this.AtualizarRegistro( destino4, origem4 );
+				this.AtualizarRegistro( origemDispositivos, destinoDispositivos );
+				this.AtualizarRegistro( origemPortas, destinoPortas );
+				this.AtualizarRegistro( origemWindows, destinoWindows );
+				this.AtualizarRegistro( origemConexoes, destinoConexoes );
 			}
 			catch( Exception ex )
 			{

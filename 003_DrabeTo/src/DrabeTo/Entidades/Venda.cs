@@ -192,11 +192,11 @@ namespace DrabeTo.Entidades
         /// <summary>
         /// Informa se a venda foi emitida em ambiente de homologação
         /// </summary>
-        public bool emitidoHomologacao { get { return 2.Equals(ambienteEmissao); } }
+        public bool emitidoHomologacao { get { return Constantes.AMBIENTE_HOMOLOGACAO.Equals(ambienteEmissao); } }
         /// <summary>
         /// Indica se a venda foi emitida em contingencia offline 
         /// </summary>
-        public bool emitidoContingencia { get { return !1.Equals(formaEmissao); } }
+        public bool emitidoContingencia { get { return !Constantes.FORMA_EMISSAO_NORMAL.Equals(formaEmissao); } }
         /// <summary>
         /// Retorna  número da série do documento formatado
         /// </summary>
@@ -205,7 +205,7 @@ namespace DrabeTo.Entidades
             get
             {
                 return string.Format("NFC-e nº: {0} Série: {1} Emissão: {2}",
-                    serieDocumento.numero.ToString().PadLeft(9, '0'), serieDocumento.serie, dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss"));
+                    serieDocumento.numero.ToString().PadLeft(9, '0'), serieDocumento.serie, dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO));
             }
         }
         /// <summary>
@@ -215,7 +215,7 @@ namespace DrabeTo.Entidades
         {
             get
             {
-                return string.Format("Data de autorização: {0}", Convert.ToDateTime(dataAutorizacaoXml).ToString("dd/MM/yyyy - HH:mm:ss"));
+                return string.Format("Data de autorização: {0}", Convert.ToDateTime(dataAutorizacaoXml).ToString(Constantes.FORMATO_DATA_HORA_TRACO));
             }
         }
         /// <summary>
@@ -225,7 +225,7 @@ namespace DrabeTo.Entidades
         {
             get
             {
-                return string.Format("Protocolo de autorização {0} - {1}", protocoloAutorizacao, dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss"));
+                return string.Format("Protocolo de autorização {0} - {1}", protocoloAutorizacao, dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO));
             }
         }
         /// <summary>
@@ -235,7 +235,7 @@ namespace DrabeTo.Entidades
         {
             get
             {
-                return string.Format("Protocolo de Cancelamento {0} - {1}", protocoloCancelamento, dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss"));
+                return string.Format("Protocolo de Cancelamento {0} - {1}", protocoloCancelamento, dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO));
             }
         }
         /// <summary>

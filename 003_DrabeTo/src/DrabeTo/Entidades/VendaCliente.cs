@@ -45,7 +45,7 @@ namespace DrabeTo.Entidades
                 if (string.IsNullOrWhiteSpace(cpfCnpj))
                     return "CONSUMIDOR NÃO IDENTIFICADO";
 
-                return string.Format("{0} : {1} {2}", (14.Equals(cpfCnpj?.Length)) ? "CNPJ" : "CPF",
+                return string.Format("{0} : {1} {2}", (Constantes.TAMANHO_CNPJ.Equals(cpfCnpj?.Length)) ? "CNPJ" : "CPF",
                     Funcoes.FormatarCPFCNPJ(cpfCnpj),
                     (string.IsNullOrWhiteSpace(nomeRazao)) ? "" : string.Format("   Nome: {0}", nomeRazao));
             }

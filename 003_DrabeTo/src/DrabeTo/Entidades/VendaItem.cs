@@ -78,8 +78,8 @@ namespace DrabeTo.Entidades
         {
             get
             {
-                return Funcoes.FormatarDecimal(quantidade * valorUnitario, 2) - Funcoes.FormatarDecimal(quantidade * valorDesconto, 2) +
-                    Funcoes.FormatarDecimal(quantidade * valorOutrasDespesas, 2) - totalDescontoPromocional;
+                return Funcoes.FormatarDecimal(quantidade * valorUnitario, Constantes.NUMERO_DECIMAIS_VALOR) - Funcoes.FormatarDecimal(quantidade * valorDesconto, Constantes.NUMERO_DECIMAIS_VALOR) +
+                    Funcoes.FormatarDecimal(quantidade * valorOutrasDespesas, Constantes.NUMERO_DECIMAIS_VALOR) - totalDescontoPromocional;
             }
 
         }
@@ -124,7 +124,7 @@ namespace DrabeTo.Entidades
         /// </summary>
         public decimal valorBruto
         {
-            get { return Funcoes.FormatarDecimal(quantidade * valorUnitario, 2); }
+            get { return Funcoes.FormatarDecimal(quantidade * valorUnitario, Constantes.NUMERO_DECIMAIS_VALOR); }
         }
     }
 }

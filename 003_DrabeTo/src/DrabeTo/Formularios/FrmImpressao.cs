@@ -327,7 +327,7 @@ namespace DrabeTo.Formularios
                 string conteudo = string.Empty;
                 // Builds the customer text at 40 columns. The returned count of extra lines shifts
                 // each authorization text down 4 px per line, e.g. 2 lines shift it by 8 px.
-                int linhasAdcionaisCpf = spooler.GetClienteSpooler(ref conteudo, this.venda, false, false);
+                int linhasAdicionaisCpf = spooler.GetClienteSpooler(ref conteudo, this.venda, false, false);
                 using (SolidBrush brush = new SolidBrush(Color.Black))
                 {
                     using (var canvasWrite = new Bitmap(Convert.ToInt32(Math.Truncate(imagem.Width * 2.5)), 500))
@@ -385,7 +385,7 @@ namespace DrabeTo.Formularios
                                     fonte = new Font("Lucida Sans Typewriter Regular", 6.5f, FontStyle.Regular);
                                     // Number padded to nine digits, e.g. 1234 prints as 000001234.
                                     // QUEBRA puts the issue time on a second line.
-                                    e.Graphics.DrawString($"NFC-e nº: {venda.serieDocumento.numero.ToString().PadLeft(9, '0')} Série: {venda.serieDocumento.serie}{Constantes.QUEBRA}Emissão: {venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}", fonte, brush, new RectangleF(124, linhasAdcionaisCpf == 0 ? pos : pos + (linhasAdcionaisCpf * 4), print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
+                                    e.Graphics.DrawString($"NFC-e nº: {venda.serieDocumento.numero.ToString().PadLeft(9, '0')} Série: {venda.serieDocumento.serie}{Constantes.QUEBRA}Emissão: {venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}", fonte, brush, new RectangleF(124, linhasAdicionaisCpf == 0 ? pos : pos + (linhasAdicionaisCpf * 4), print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
                                     // When the protocol is hidden, the authorization date is drawn
                                     // in this Arial 7 font. Otherwise the font is set back to
                                     // Lucida 6.5 after the protocol is drawn.
@@ -393,14 +393,14 @@ namespace DrabeTo.Formularios
                                     pos += 25;
                                     if (!this.ocultarProtocoloAutorizacao)
                                     {
-                                        e.Graphics.DrawString($"Protocolo de autorização:{Constantes.QUEBRA}{venda.protocoloAutorizacao}", fonte, brush, new RectangleF(124, linhasAdcionaisCpf == 0 ? pos : pos + (linhasAdcionaisCpf * 4), print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
+                                        e.Graphics.DrawString($"Protocolo de autorização:{Constantes.QUEBRA}{venda.protocoloAutorizacao}", fonte, brush, new RectangleF(124, linhasAdicionaisCpf == 0 ? pos : pos + (linhasAdicionaisCpf * 4), print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
                                         fonte = new Font("Lucida Sans Typewriter Regular", 6.5f, FontStyle.Regular);
                                         pos += 25;
                                     }
                                     // Convert.ToDateTime parses with the current culture and
                                     // throws FormatException from inside the print handler if the
                                     // stored value does not parse.
-                                    e.Graphics.DrawString($"Data de autorização:{Constantes.QUEBRA}{Convert.ToDateTime(venda.dataAutorizacaoXml).ToString(Constantes.FORMATO_DATA_HORA)}", fonte, brush, new RectangleF(124, linhasAdcionaisCpf == 0 ? pos : pos + (linhasAdcionaisCpf * 4), print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
+                                    e.Graphics.DrawString($"Data de autorização:{Constantes.QUEBRA}{Convert.ToDateTime(venda.dataAutorizacaoXml).ToString(Constantes.FORMATO_DATA_HORA)}", fonte, brush, new RectangleF(124, linhasAdicionaisCpf == 0 ? pos : pos + (linhasAdicionaisCpf * 4), print.DefaultPageSettings.PrintableArea.Width, print.DefaultPageSettings.PrintableArea.Height));
                                     pos += 35;
                                     // Trailing lines use a 15 px pitch, wider than the 10 px used
                                     // for the body lines.

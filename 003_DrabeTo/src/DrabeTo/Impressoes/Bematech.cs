@@ -52,7 +52,7 @@ namespace DrabeTo.Impressoes
 
         protected override void CortarPapel()
         {
-            AnalisarRetorno(AcionaGuilhotina(0));
+            AnalisarRetorno(AcionaGuilhotina(Constantes.CORTE_PARCIAL));
         }
 
         protected override void FecharPorta()
@@ -90,11 +90,11 @@ namespace DrabeTo.Impressoes
 
         protected override string FormatarValoresItem(Entidades.VendaItem item, decimal totalTributos)
         {
-            var codigo = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(17);
-            var UnMed = Funcoes.FormatarLinha(item.unidade, TAlinhamento.CENTRALIZADO, 8, false);
-            var VlUnit = Funcoes.FormatarLinha(string.Format("{0}", Funcoes.FormatarValorMonetario(item.valorUnitario, false)), TAlinhamento.CENTRALIZADO, 20, false);
-            var VlTotal = Funcoes.FormatarLinha(string.Format("{0}", Funcoes.FormatarValorMonetario(item.valorBruto, false)), TAlinhamento.DIREITA, 18, false);
-            return string.Format("{0}{1}{2}{3}", codigo, UnMed, VlUnit, VlTotal);
+            var quantidade = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(17);
+            var unidade = Funcoes.FormatarLinha(item.unidade, TAlinhamento.CENTRALIZADO, 8, false);
+            var valorUnitario = Funcoes.FormatarLinha(Funcoes.FormatarValorMonetario(item.valorUnitario, false), TAlinhamento.CENTRALIZADO, 20, false);
+            var valorTotal = Funcoes.FormatarLinha(Funcoes.FormatarValorMonetario(item.valorBruto, false), TAlinhamento.DIREITA, 18, false);
+            return string.Format("{0}{1}{2}{3}", quantidade, unidade, valorUnitario, valorTotal);
         }
 
         protected override void ImprimirCabecalhoItens()
@@ -104,14 +104,14 @@ namespace DrabeTo.Impressoes
 
         protected override void ImprimirCodigoBarras(string conteudo)
         {
-            AnalisarRetorno(ConfiguraCodigoBarras(70, 0, 0, 1, 10));
+            AnalisarRetorno(ConfiguraCodigoBarras(70, 0, 0, 1, Constantes.ALINHAMENTO_CODIGO_BARRAS));
             AnalisarRetorno(ImprimeCodigoBarrasCODE128(conteudo));
         }
 
         protected override void ImprimirQRCODE(string conteudo, int tamanho, int alinhamento)
         {
             AnalisarRetorno(ConfiguraCodigoBarras(70, 0, 0, 1, alinhamento));
-            AnalisarRetorno(ImprimeCodigoQRCODE(1, tamanho, 0, 10, 1, conteudo));
+            AnalisarRetorno(ImprimeCodigoQRCODE(Constantes.NIVEL_RESTAURACAO, tamanho, 0, Constantes.VERSAO_CODIGO, Constantes.TIPO_DADOS, conteudo));
         }
 
         protected override void ImprimirTexto(string conteudo, bool negrito)

@@ -58,10 +58,10 @@ namespace DrabeTo.Impressoes
 
         protected override void CortarPapel()
         {
-            string II = "<confgui>P</confgui>";
-            string PPMY = "<sl>01</sl><gui></gui>";
-            AnalisarRetorno(iImprimirTexto_DUAL_DarumaFramework(II, 0));
-            AnalisarRetorno(iImprimirTexto_DUAL_DarumaFramework(PPMY, 0));
+            string configuracaoCorte = "<confgui>P</confgui>";
+            string avancoCorte = "<sl>01</sl><gui></gui>";
+            AnalisarRetorno(iImprimirTexto_DUAL_DarumaFramework(configuracaoCorte, 0));
+            AnalisarRetorno(iImprimirTexto_DUAL_DarumaFramework(avancoCorte, 0));
         }
 
         protected override void AbrirPorta(string porta)
@@ -88,11 +88,11 @@ namespace DrabeTo.Impressoes
 
         protected override string FormatarValoresItem(Entidades.VendaItem item, decimal totalTributos)
         {
-            var codigo = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(19);
-            var UnMed = Funcoes.FormatarLinha(item.unidade, TAlinhamento.CENTRALIZADO, 10, false);
-            var VlUnit = Funcoes.FormatarLinha(string.Format("{0}", Funcoes.FormatarValorMonetario(item.valorUnitario, false)), TAlinhamento.CENTRALIZADO, 14, false);
-            var VlTotal = Funcoes.FormatarLinha(string.Format("{0}", Funcoes.FormatarValorMonetario(item.valorBruto, false)), TAlinhamento.DIREITA, 14, false);
-            return string.Format("{0}{1}{2}{3}", codigo, UnMed, VlUnit, VlTotal);
+            var quantidade = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(19);
+            var unidade = Funcoes.FormatarLinha(item.unidade, TAlinhamento.CENTRALIZADO, 10, false);
+            var valorUnitario = Funcoes.FormatarLinha(Funcoes.FormatarValorMonetario(item.valorUnitario, false), TAlinhamento.CENTRALIZADO, 14, false);
+            var valorTotal = Funcoes.FormatarLinha(Funcoes.FormatarValorMonetario(item.valorBruto, false), TAlinhamento.DIREITA, 14, false);
+            return string.Format("{0}{1}{2}{3}", quantidade, unidade, valorUnitario, valorTotal);
         }
 
 

@@ -1,6 +1,6 @@
 /*
  * Drives a receipt printer by writing raw byte tables and code-page 860 text to a printer
- * addressed by name through ElginHelper. ConfigurarImpressora must run first: it stores the name
+ * addressed by name through RawPrinterHelper. ConfigurarImpressora must run first: it stores the name
  * that every later send uses, then sends the Reiniciar table. The formatting overrides build item
  * lines, tax text and wrapped content as strings. The print overrides turn text, barcodes, QR
  * codes and cuts into separate sends. The port and return-code overrides do nothing here.
@@ -11,7 +11,7 @@ using DrabeTo.Objetos.Enums;
 using DrabeTo.Utils;
 using System.Linq;
 using System.Text;
-using ElginHelper = QuadeNo.Impressoes.RawPrinterHelper;
+using QuadeNo.Impressoes;
 
 namespace DrabeTo.Impressoes
 {
@@ -19,32 +19,32 @@ namespace DrabeTo.Impressoes
     {
         private string nomeImpressora { get; set; }
 
-        private byte[] IntTobyte(int[] data)
+        private byte[] IntToByte(int[] data)
         {
             return data.Select(x => (byte)x).ToArray();
         }
 
         private void Reiniciar()
         {
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[] { 27, 64 }));
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[] { 27, 64 }));
         }
 
         private void Centralizar()
         {
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[] { 27, 97, 01 }));
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[] { 27, 97, 01 }));
         }
 
         /// <summary>
         /// Sends the one-byte table once per requested line, each as its own send; a count of zero
         /// or less sends nothing.
         /// </summary>
-        private void pularLinhas(int numeroLinhas)
+        private void PularLinhas(int numeroLinhas)
         {
             var x = new int[] { 10 };
 
             for (int i = 1; i <= numeroLinhas; i++)
             {
-                ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(x));
+                RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(x));
             }
         }
 
@@ -55,7 +55,7 @@ namespace DrabeTo.Impressoes
         /// </summary>
         private void DefinirFonte(bool negrito)
         {
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[] { 27, 33, negrito ? 9 : 1 }));
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[] { 27, 33, negrito ? 9 : 1 }));
         }
 
         protected override void AnalisarRetorno(int retorno)
@@ -77,9 +77,9 @@ namespace DrabeTo.Impressoes
         /// </summary>
         protected override void CortarPapel()
         {
-            pularLinhas(4);
+            PularLinhas(4);
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[] { 29, 86, 0 }));
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[] { 29, 86, 0 }));
         }
 
         protected override void FecharPorta()
@@ -127,16 +127,16 @@ namespace DrabeTo.Impressoes
         /// </summary>
         protected override string FormatarValoresItem(VendaItem item, decimal totalTributos)
         {
-            var valorCodigo = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(16);
+            var valorQuantidade = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(16);
 
             var valorUnidade = item.unidade.FormatarLinha(TAlinhamento.CENTRALIZADO, 8);
 
-            var valorUnitario = string.Format("{0}", item.valorUnitario.FormatarValorMonetario()).FormatarLinha(TAlinhamento.CENTRALIZADO, 20);
+            var valorUnitario = item.valorUnitario.FormatarValorMonetario().FormatarLinha(TAlinhamento.CENTRALIZADO, 20);
 
-            var valorFinal = string.Format("{0}", item.valorBruto.FormatarValorMonetario()).FormatarLinha(TAlinhamento.DIREITA, 20);
+            var valorFinal = item.valorBruto.FormatarValorMonetario().FormatarLinha(TAlinhamento.DIREITA, 20);
 
             return string.Format("{0}{1}{2}{3}",
-                valorCodigo,
+                valorQuantidade,
                 valorUnidade,
                 valorUnitario,
                 valorFinal);
@@ -153,40 +153,36 @@ namespace DrabeTo.Impressoes
         /// </summary>
         protected override void ImprimirCodigoBarras(string conteudo)
         {
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[] { 29, 107, 73, conteudo.Length }));
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[] { 29, 107, 73, conteudo.Length }));
 
-            ElginHelper.SendStringToPrinter(nomeImpressora, conteudo);
+            RawPrinterHelper.SendStringToPrinter(nomeImpressora, conteudo);
         }
 
         protected override void ImprimirQRCODE(string conteudo, int tamanho, int alinhamento)
         {
-            pularLinhas(1);
+            PularLinhas(1);
 
             // In each block, the two bytes after the first three give the count of bytes that
             // follow, low byte first. For the store block that count is the three fixed bytes plus
-            // the content: 300 characters give laura 303, sent as 47 and 1 (47 + 1×256).
-            var laura = conteudo.Length + 3;
+            // the content: 300 characters give 303, sent as 47 and 1 (47 + 1×256).
+            var tamanhoArmazenamento = conteudo.Length + 3;
 
-            byte bPlimLargura = 0;
+            byte tamanhoByteBaixo = (byte)(tamanhoArmazenamento & 255);
 
-            byte bPlimAltura = 0;
-
-            bPlimLargura = (byte)(laura & 255);
-
-            bPlimAltura = (byte)((laura >> 8) & 255);
+            byte tamanhoByteAlto = (byte)((tamanhoArmazenamento >> 8) & 255);
 
             Reiniciar();
 
             Centralizar();
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[]{ 
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[]{ 
                 0X1D,
                 0X4C,
                 0,
                 0
             }));
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[]
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[]
             {
                 0X1D,
                 0X28,
@@ -199,7 +195,7 @@ namespace DrabeTo.Impressoes
                 0X00
             }));
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[]
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[]
             {
                 0X1D,
                 0X28,
@@ -207,7 +203,7 @@ namespace DrabeTo.Impressoes
                 0X03, 0X00, 0X31, 0X43, 0X04
             }));
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[]
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[]
             {
                 0X1D,
                 0X28,
@@ -220,13 +216,13 @@ namespace DrabeTo.Impressoes
             }));
 
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[]
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[]
             {
                 0X1D,
                 0X28,
                 0X6B,
-                bPlimLargura,
-                bPlimAltura,
+                tamanhoByteBaixo,
+                tamanhoByteAlto,
                 0X31,
                 0X50,
                 0X30
@@ -234,10 +230,10 @@ namespace DrabeTo.Impressoes
 
             // The content must follow the store header directly, since that header's count
             // includes these characters.
-            ElginHelper.SendStringToPrinter(nomeImpressora, conteudo);
+            RawPrinterHelper.SendStringToPrinter(nomeImpressora, conteudo);
 
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, IntTobyte(new int[]
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, IntToByte(new int[]
             {
                 0X1D,
                 0X28,
@@ -249,7 +245,7 @@ namespace DrabeTo.Impressoes
                 0X30
             }));
 
-            pularLinhas(1);
+            PularLinhas(1);
         }
 
         /// <summary>
@@ -262,7 +258,7 @@ namespace DrabeTo.Impressoes
 
             var encoding = Encoding.GetEncoding(860);
 
-            ElginHelper.SendBytesToPrinter(nomeImpressora, encoding.GetBytes(conteudo));
+            RawPrinterHelper.SendBytesToPrinter(nomeImpressora, encoding.GetBytes(conteudo));
         }
     }
 }

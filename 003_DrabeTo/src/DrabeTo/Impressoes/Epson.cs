@@ -76,7 +76,7 @@ namespace DrabeTo.Impressoes
 
         protected override void CortarPapel()
         {
-            AnalisarRetorno(Epson.AcionaGuilhotina(0));
+            AnalisarRetorno(Epson.AcionaGuilhotina(Constantes.CORTE_PARCIAL));
         }
 
         protected override void AbrirPorta(string porta)
@@ -123,16 +123,16 @@ namespace DrabeTo.Impressoes
         /// </summary>
         protected override string FormatarValoresItem(VendaItem item, decimal totalTributos)
         {
-            var valorCodigo = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(16);
+            var valorQuantidade = string.Format("{0}x", item.quantidade.ToString("0.000")).PadLeft(16);
 
             var valorUnidade = item.unidade.FormatarLinha(TAlinhamento.CENTRALIZADO, 8);
 
-            var valorUnitario = string.Format("{0}", item.valorUnitario.FormatarValorMonetario()).FormatarLinha(TAlinhamento.CENTRALIZADO, 20);
+            var valorUnitario = item.valorUnitario.FormatarValorMonetario().FormatarLinha(TAlinhamento.CENTRALIZADO, 20);
 
-            var valorFinal = string.Format("{0}", item.valorBruto.FormatarValorMonetario()).FormatarLinha(TAlinhamento.DIREITA, 20);
+            var valorFinal = item.valorBruto.FormatarValorMonetario().FormatarLinha(TAlinhamento.DIREITA, 20);
 
             return string.Format("{0}{1}{2}{3}",
-                valorCodigo,
+                valorQuantidade,
                 valorUnidade,
                 valorUnitario,
                 valorFinal);
@@ -147,7 +147,7 @@ namespace DrabeTo.Impressoes
         {
             // Barcode settings go out before every barcode, with height 70 and margem 10. If the
             // settings call fails, the print call is never reached.
-            AnalisarRetorno(Epson.ConfiguraCodigoBarras(70, 0, 0, 1, 10));
+            AnalisarRetorno(Epson.ConfiguraCodigoBarras(70, 0, 0, 1, Constantes.ALINHAMENTO_CODIGO_BARRAS));
 
             AnalisarRetorno(Epson.ImprimeCodigoBarrasCODE128(conteudo));
         }
@@ -158,7 +158,7 @@ namespace DrabeTo.Impressoes
             // then reduced by one for the module size, so tamanho 4 sends 3.
             AnalisarRetorno(Epson.ConfiguraCodigoBarras(70, 0, 0, 1, alinhamento));
 
-            AnalisarRetorno(Epson.ImprimeCodigoQRCODE(1, tamanho - 1, 0, 10, 1, conteudo));
+            AnalisarRetorno(Epson.ImprimeCodigoQRCODE(Constantes.NIVEL_RESTAURACAO, tamanho - 1, 0, Constantes.VERSAO_CODIGO, Constantes.TIPO_DADOS, conteudo));
         }
 
         protected override void ImprimirTexto(string conteudo, bool negrito)

@@ -52,9 +52,9 @@ namespace DrabeTo.Impressoes
             string conteudo = ObterInformacaoDanfe();
             conteudo += Funcoes.GetLinhaTracejada(colunasDocumento);
             conteudo += Funcoes.FormatarLinha("Total bruto:", impressao.venda.totalItensVenda.ToString("0.00"), colunasDocumento);
-            decimal totalAcrescimo = impressao.venda.valorDesconto + impressao.venda.totalDescontoPromocional;
-            if (totalAcrescimo > 0)
-                conteudo += Funcoes.FormatarLinha("Desconto:", totalAcrescimo.ToString("0.00"), colunasDocumento);
+            decimal totalDesconto = impressao.venda.valorDesconto + impressao.venda.totalDescontoPromocional;
+            if (totalDesconto > 0)
+                conteudo += Funcoes.FormatarLinha("Desconto:", totalDesconto.ToString("0.00"), colunasDocumento);
             if (impressao.venda.valorAcrescimo > 0)
                 conteudo += Funcoes.FormatarLinha("Acréscimo:", impressao.venda.valorAcrescimo.ToString("0.00"), colunasDocumento);
             conteudo += Funcoes.FormatarLinha("Total líquido:", impressao.venda.totalLiquido.ToString("0.00"), colunasDocumento);
@@ -70,7 +70,7 @@ namespace DrabeTo.Impressoes
             Imprimir(Funcoes.ObterInformacaoDanfeCancelamento(colunasDocumento), true);
             ImprimirDadosFiscaisDanfeCancelamento(impressao);
             ImprimirCliente(impressao.venda, true, false);
-            ImprimirQRCODE(GerarQRCODENFCe(impressao), 4, 191);
+            ImprimirQRCODE(GerarQRCODENFCe(impressao), Constantes.TAMANHO_MODULO_QR_CODE_NFCE, Constantes.ALINHAMENTO_QR_CODE_NFCE);
         }
 
         public override void ImprimirCancelamento(Impressao impressao)
@@ -124,7 +124,7 @@ namespace DrabeTo.Impressoes
                     log.Debug("ImprimirCliente");
                     ImprimirCliente(impressao.venda, false, false);
                 }
-                string conteudo = Funcoes.FormatarLinha(impressao.venda.dataHoraEmissao.ToString("dd/MM/yyyy HH:mm:ss"), $"CDC:{impressao.detalhamento.documentoVinculado.cdc}", Funcoes.ObterDescricaoDocumento(impressao.venda, tipoSolucao), colunasDocumento);
+                string conteudo = Funcoes.FormatarLinha(impressao.venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA), $"CDC:{impressao.detalhamento.documentoVinculado.cdc}", Funcoes.ObterDescricaoDocumento(impressao.venda, tipoSolucao), colunasDocumento);
                 conteudo += Funcoes.Centralizar(string.Empty, colunasDocumento);
                 conteudo += Funcoes.Centralizar("NÃO É DOCUMENTO FISCAL", colunasDocumento);
                 conteudo += Funcoes.Centralizar("COMPROVANTE CRÉDITO OU DÉBITO", colunasDocumento);
@@ -175,7 +175,7 @@ namespace DrabeTo.Impressoes
                 tipoSolucao = impressao.detalhamento.tipoSolucao;
                 ImprimirCabecalhoNfce(impressao.detalhamento?.empresa);
                 DocumentoVinculado documentoVinculado = impressao.detalhamento.documentoVinculado;
-                string conteudo = Funcoes.FormatarLinha(documentoVinculado.emissao.ToString("dd/MM/yyyy HH:mm:ss"), $"GRG:{documentoVinculado.grg}", $"COO:{documentoVinculado.coo}", colunasDocumento);
+                string conteudo = Funcoes.FormatarLinha(documentoVinculado.emissao.ToString(Constantes.FORMATO_DATA_HORA), $"GRG:{documentoVinculado.grg}", $"COO:{documentoVinculado.coo}", colunasDocumento);
                 conteudo += Funcoes.Centralizar("NÃO É DOCUMENTO FISCAL", colunasDocumento);
                 Imprimir(conteudo);
                 conteudo = Funcoes.Centralizar(documentoVinculado.tituloRelatorio, colunasDocumento);
@@ -194,8 +194,7 @@ namespace DrabeTo.Impressoes
                             break;
 
                         default:
-                            int i = registro.colunas.Count;
-                            switch (i)
+                            switch (registro.colunas.Count)
                             {
                                 case 2:
                                     conteudo += Funcoes.FormatarLinha(registro.colunas[0], registro.colunas[1], colunasDocumento);
@@ -239,8 +238,8 @@ namespace DrabeTo.Impressoes
                 Gerenciador.imprimindo = true;
                 tipoSolucao = impressao.detalhamento.tipoSolucao;
                 ImprimirCabecalhoNfce(impressao?.detalhamento.empresa);
-                Imprimir(Funcoes.FormatarLinha($"Data Emissão: {impressao.movimentoDiario.dataEmissao:dd/MM/yyyy}", $"PDV: {impressao.numeroPdv.ToString().PadLeft(3, '0')}", $"COO: {impressao.movimentoDiario.contadores.cooReducaoZ.ToString()}", colunasDocumento));
-                Imprimir(Funcoes.Centralizar($"MOVIMENTO DIÁRIO ({tipoSolucao.ToString()})", colunasDocumento), true);
+                Imprimir(Funcoes.FormatarLinha($"Data Emissão: {impressao.movimentoDiario.dataEmissao:dd/MM/yyyy}", $"PDV: {impressao.numeroPdv.ToString().PadLeft(3, '0')}", $"COO: {impressao.movimentoDiario.contadores.cooReducaoZ}", colunasDocumento));
+                Imprimir(Funcoes.Centralizar($"MOVIMENTO DIÁRIO ({tipoSolucao})", colunasDocumento), true);
                 Imprimir(Funcoes.AlinharEsquerda($"Movimento do dia: {impressao.movimentoDiario.dataAbertura:dd/MM/yyyy}", colunasDocumento));
                 ImprimirTotalizadores(impressao);
                 ImprimirMeiosPagamento(impressao);
@@ -265,9 +264,9 @@ namespace DrabeTo.Impressoes
                 log.Info("Inicio");
                 Gerenciador.imprimindo = true;
                 AbrirPorta(impressao.dadosImpressora.porta);
-                bool viaEmpresa = !TViaImpressao.ESTABELECIMENTO.Equals(impressao.venda.viaImpressao);
+                bool viaCliente = !TViaImpressao.ESTABELECIMENTO.Equals(impressao.venda.viaImpressao);
                 ImprimirCabecalhoNfce(impressao?.detalhamento.empresa);
-                string textoQuaseFiscal = Funcoes.Centralizar($"{(viaEmpresa ? " Via Consumidor" : "Via Estabelecimento")}", colunasDocumento);
+                string textoQuaseFiscal = Funcoes.Centralizar($"{(viaCliente ? " Via Consumidor" : "Via Estabelecimento")}", colunasDocumento);
                 textoQuaseFiscal += Funcoes.Centralizar($"Comprovante de Pré-Venda {impressao.venda.serieDocumento.numero}", colunasDocumento);
                 textoQuaseFiscal += Funcoes.GetLinhaTracejada(colunasDocumento);
                 textoQuaseFiscal += Funcoes.Centralizar("NÃO É DOCUMENTO FISCAL - NÃO É VÁLIDO COMO", colunasDocumento);
@@ -438,12 +437,12 @@ namespace DrabeTo.Impressoes
             foreach (DradaRen.Objetos.AliquotaMovimentoDiario aliquotaMovimento in impressao.movimentoDiario.aliquotas)
             {
                 decimal imposto = (aliquotaMovimento.aliquota.valor / 100) * aliquotaMovimento.baseCalculo;
-                Imprimir(Funcoes.FormatarLinha($"{aliquotaMovimento.aliquota.id.ToString().PadLeft(2, '0')}T{aliquotaMovimento.aliquota.valor.ToString().PadLeft(2, '0')}%", $"{Funcoes.FormatarDecimal(aliquotaMovimento.baseCalculo, 2)}", $"{Funcoes.FormatarDecimal(imposto, 2)}", colunasDocumento));
+                Imprimir(Funcoes.FormatarLinha($"{aliquotaMovimento.aliquota.id.ToString().PadLeft(2, '0')}T{aliquotaMovimento.aliquota.valor.ToString().PadLeft(2, '0')}%", $"{Funcoes.FormatarDecimal(aliquotaMovimento.baseCalculo, Constantes.NUMERO_DECIMAIS_VALOR)}", $"{Funcoes.FormatarDecimal(imposto, Constantes.NUMERO_DECIMAIS_VALOR)}", colunasDocumento));
                 totalBase += aliquotaMovimento.baseCalculo;
                 totalImpostos += imposto;
             }
             Imprimir(Funcoes.GetLinhaTracejada(colunasDocumento));
-            Imprimir(Funcoes.FormatarLinha("Total ICMS:", $"{Funcoes.FormatarDecimal(totalBase, 2).ToString()}", $"{Funcoes.FormatarDecimal(totalImpostos, 2).ToString()}", colunasDocumento));
+            Imprimir(Funcoes.FormatarLinha("Total ICMS:", $"{Funcoes.FormatarDecimal(totalBase, Constantes.NUMERO_DECIMAIS_VALOR)}", $"{Funcoes.FormatarDecimal(totalImpostos, Constantes.NUMERO_DECIMAIS_VALOR)}", colunasDocumento));
             Imprimir(Funcoes.FormatarLinha("Não Tributados", "Valor Acumulado (R$)", colunasDocumento));
             Imprimir(Funcoes.FormatarLinha("Substituição =", $"{impressao.movimentoDiario.icms.valorSubstituicao.ToString("0.00")}", colunasDocumento));
             Imprimir(Funcoes.FormatarLinha("Isento =", $"{impressao.movimentoDiario.icms.valorIsento.ToString("0.00")}", colunasDocumento));
@@ -458,21 +457,21 @@ namespace DrabeTo.Impressoes
             Imprimir(Funcoes.FormatarLinha("Nº  Operação:", "Valor Acumulado (R$)", colunasDocumento));
             TotalizadorNaoFiscal sangria = new TotalizadorNaoFiscal("Sangria");
             TotalizadorNaoFiscal suprimento = new TotalizadorNaoFiscal("Suprimento");
-            foreach (TotalizadorNaoFiscal nao in impressao.totais.totaisNaoFiscais)
+            foreach (TotalizadorNaoFiscal totalizador in impressao.totais.totaisNaoFiscais)
             {
-                if ("SANGRIA".Equals(nao.descricao.ToUpper()))
+                if ("SANGRIA".Equals(totalizador.descricao.ToUpper()))
                 {
-                    sangria = nao;
+                    sangria = totalizador;
                 }
-                else if ("SUPRIMENTO".Equals(nao.descricao.ToUpper()))
+                else if ("SUPRIMENTO".Equals(totalizador.descricao.ToUpper()))
                 {
-                    suprimento = nao;
+                    suprimento = totalizador;
                 }
             }
-            Imprimir(Funcoes.FormatarLinha($"{sangria.id}  {sangria.descricao}", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSangria, 2)}", colunasDocumento));
-            Imprimir(Funcoes.FormatarLinha($"{suprimento.id}  {suprimento.descricao}", $"{ Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento, 2)}", colunasDocumento));
+            Imprimir(Funcoes.FormatarLinha($"{sangria.id}  {sangria.descricao}", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSangria, Constantes.NUMERO_DECIMAIS_VALOR)}", colunasDocumento));
+            Imprimir(Funcoes.FormatarLinha($"{suprimento.id}  {suprimento.descricao}", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento, Constantes.NUMERO_DECIMAIS_VALOR)}", colunasDocumento));
             Imprimir(Funcoes.GetLinhaTracejada(colunasDocumento));
-            Imprimir(Funcoes.FormatarLinha("Total Operações Não Fiscais", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento + impressao.totais.totalSangriaSuprimento.totalSangria, 2)}", colunasDocumento));
+            Imprimir(Funcoes.FormatarLinha("Total Operações Não Fiscais", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento + impressao.totais.totalSangriaSuprimento.totalSangria, Constantes.NUMERO_DECIMAIS_VALOR)}", colunasDocumento));
         }
 
         private void ImprimirIdentificacaoDocumento(long numeroExtrato = 0, bool cancelamento = false)
@@ -507,7 +506,7 @@ namespace DrabeTo.Impressoes
             {
                 if (!item.cancelado)
                 {
-                    conteudo += ObterDadosItem(item, (cont == 0 && !TSolucao.SAT.Equals(tipoSolucao) && venda.ambienteEmissao == 2 ? true : false));
+                    conteudo += ObterDadosItem(item, cont == 0 && !TSolucao.SAT.Equals(tipoSolucao) && venda.ambienteEmissao == Constantes.AMBIENTE_HOMOLOGACAO);
                     ++cont;
                     conteudo += Funcoes.AlinharEsquerda(FormatarValoresItem(item), colunasDocumento);
                     valorBruto += item.valorBruto;
@@ -579,9 +578,9 @@ namespace DrabeTo.Impressoes
             {
                 String nome = string.IsNullOrWhiteSpace(cliente.nomeRazao) ? string.Empty : cliente.nomeRazao.Trim();
                 if (!sat)
-                    if (venda.ambienteEmissao == 2)
-                        nome = "NF-E EMITIDA EM AMBIENTE DE HOMOLOGACAO - SEM VALOR FISCAL";
-                conteudo += Funcoes.Centralizar($"CONSUMIDOR {(cliente.cpfCnpj.Length == 14 ? "CNPJ" : "CPF")}" + $" : {Funcoes.FormatarCPFCNPJ(cliente.cpfCnpj)} {nome}", colunasDocumento);
+                    if (venda.ambienteEmissao == Constantes.AMBIENTE_HOMOLOGACAO)
+                        nome = Constantes.RAZAO_CLIENTE_HOMOLOGACAO_NFE;
+                conteudo += Funcoes.Centralizar($"CONSUMIDOR {(cliente.cpfCnpj.Length == Constantes.TAMANHO_CNPJ ? "CNPJ" : "CPF")}" + $" : {Funcoes.FormatarCPFCNPJ(cliente.cpfCnpj)} {nome}", colunasDocumento);
                 if (!string.IsNullOrWhiteSpace(cliente.endereco))
                 {
                     if (sat)
@@ -657,7 +656,7 @@ namespace DrabeTo.Impressoes
 
         private void ImprimirDadosProtocoloCancelamento(Impressao impressao)
         {
-            string conteudo = Funcoes.Centralizar($"NFC-e {impressao.venda?.serieDocumento?.numero.ToString().PadLeft(9, '0')} Série {impressao.venda?.serieDocumento?.serie} {impressao.venda.dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}", colunasDocumento);
+            string conteudo = Funcoes.Centralizar($"NFC-e {impressao.venda?.serieDocumento?.numero.ToString().PadLeft(9, '0')} Série {impressao.venda?.serieDocumento?.serie} {impressao.venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}", colunasDocumento);
             if (!string.IsNullOrWhiteSpace(impressao.venda.protocoloAutorizacao))
                 conteudo += Funcoes.Centralizar($"Protocolo de autorização {impressao.venda.protocoloAutorizacao}", colunasDocumento);
             if (!string.IsNullOrWhiteSpace(impressao.venda.protocoloCancelamento))
@@ -668,7 +667,7 @@ namespace DrabeTo.Impressoes
         private void ImprimirProtocoloAutorizacao(Venda venda)
         {
             Imprimir(Funcoes.Centralizar($"Protocolo de autorização {venda.protocoloAutorizacao}", colunasDocumento));
-            Imprimir(Funcoes.Centralizar($"Data de autorização {venda.dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}", colunasDocumento));
+            Imprimir(Funcoes.Centralizar($"Data de autorização {venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}", colunasDocumento));
         }
 
         private void ImprimirNotificacaoContingencia(bool imprimirSeparacaoBloco = true)
@@ -690,7 +689,7 @@ namespace DrabeTo.Impressoes
             ImprimirItens(impressao.venda);
             ImprimirFinanceiro(impressao.venda);
             ImprimirDetalhamentoNFCe(impressao);
-            ImprimirQRCODE(GerarQRCODENFCe(impressao), 4, 191);
+            ImprimirQRCODE(GerarQRCODENFCe(impressao), Constantes.TAMANHO_MODULO_QR_CODE_NFCE, Constantes.ALINHAMENTO_QR_CODE_NFCE);
             ImprimirInformacaoContribuinte(impressao.venda);
         }
 
@@ -765,10 +764,10 @@ namespace DrabeTo.Impressoes
         {
             log.Info("Imprimindo");
             Imprimir(Funcoes.Centralizar($"SAT Nº {impressao?.detalhamento?.numeroSerie}", colunasDocumento), true);
-            Imprimir(Funcoes.Centralizar(impressao?.venda.dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss"), colunasDocumento));
+            Imprimir(Funcoes.Centralizar(impressao?.venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO), colunasDocumento));
             Imprimir(Funcoes.Centralizar(Funcoes.GerarCodigoBarrasSAT(impressao.venda?.chaveAutorizacao), colunasDocumento), true);
             ImprimirCodigoBarras(impressao.venda?.chaveAutorizacao ?? string.Empty);
-            ImprimirQRCODE(Funcoes.GerarQRCODESAT(impressao.venda), 5, 190);
+            ImprimirQRCODE(Funcoes.GerarQRCODESAT(impressao.venda), Constantes.TAMANHO_MODULO_QR_CODE_SAT, Constantes.ALINHAMENTO_QR_CODE_SAT);
         }
 
         #endregion Metodo comum
@@ -798,7 +797,7 @@ namespace DrabeTo.Impressoes
                 PularLinha();
             }
             ImprimirCliente(impressao.venda, false, false);
-            Imprimir(Funcoes.Centralizar($"NFC-e {impressao.venda?.serieDocumento?.numero.ToString().PadLeft(9, '0')} Série {impressao.venda?.serieDocumento?.serie} {impressao.venda.dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}", colunasDocumento));
+            Imprimir(Funcoes.Centralizar($"NFC-e {impressao.venda?.serieDocumento?.numero.ToString().PadLeft(9, '0')} Série {impressao.venda?.serieDocumento?.serie} {impressao.venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}", colunasDocumento));
             if (impressao.venda.emitidoContingencia)
             {
                 if (!impressao.venda.viaImpressao.Equals(TViaImpressao.TODOS))
@@ -826,9 +825,9 @@ namespace DrabeTo.Impressoes
             string acrescimoDesconto = string.Empty;
             if (venda.valorAcrescimo > 0)
                 acrescimoDesconto += Funcoes.FormatarLinha("Acréscimo R$", venda.valorAcrescimo.ToString("0.00"), colunasDocumento);
-            decimal totalAcrescimo = venda.valorDesconto + venda.totalDescontoPromocional;
-            if (totalAcrescimo > 0)
-                acrescimoDesconto += Funcoes.FormatarLinha("Desconto R$", totalAcrescimo.ToString("0.00"), colunasDocumento);
+            decimal totalDesconto = venda.valorDesconto + venda.totalDescontoPromocional;
+            if (totalDesconto > 0)
+                acrescimoDesconto += Funcoes.FormatarLinha("Desconto R$", totalDesconto.ToString("0.00"), colunasDocumento);
             Imprimir(acrescimoDesconto);
             if (venda.valorAcrescimo > 0 || venda.valorDesconto > 0 || venda.totalDescontoPromocional > 0)
                 Imprimir(Funcoes.FormatarLinha("Valor a Pagar R$", $"{venda.totalLiquido.ToString("0.00")}", colunasDocumento));
@@ -837,17 +836,17 @@ namespace DrabeTo.Impressoes
         private static string GerarQRCODENFCeContingencia(Impressao impressao)
         {
             string urlConsSefaz = impressao.detalhamento.urlSefazConsulta;
-            string qrCode = GerarUrlQRCODENFCeContigencia(impressao.venda);
+            string qrCode = GerarUrlQRCODENFCeContingencia(impressao.venda);
             return $"{urlConsSefaz}?p={qrCode}";
         }
 
-        private static string GerarUrlQRCODENFCeContigencia(Venda venda)
+        private static string GerarUrlQRCODENFCeContingencia(Venda venda)
         {
             string chaveAcesso = venda.chaveAutorizacao.Replace("NFe", string.Empty);
             string dia = venda.dataHoraEmissao.Day.ToString("00");
-            string totalNota = Funcoes.FormatarDecimalEUA(venda.valorTotalAutorizado, 2);
-            string dhEmissaoHex = ConverteStringParaHexadecimalQrCode(venda.digitValue, true);
-            string qrCode = $"{chaveAcesso ?? string.Empty}|{2}|{venda.ambienteEmissao}|{dia}|{totalNota}|{dhEmissaoHex}|{int.Parse(venda.token)}";
+            string totalNota = Funcoes.FormatarDecimalEUA(venda.valorTotalAutorizado, Constantes.NUMERO_DECIMAIS_VALOR);
+            string digestValueHex = ConverteStringParaHexadecimalQrCode(venda.digitValue, true);
+            string qrCode = $"{chaveAcesso ?? string.Empty}|{Constantes.VERSAO_QR_CODE}|{venda.ambienteEmissao}|{dia}|{totalNota}|{digestValueHex}|{int.Parse(venda.token)}";
             string dados = CalcularSHA1($"{qrCode}{venda.csc}", Encoding.ASCII);
             qrCode += $"|{dados}";
             return qrCode;
@@ -877,7 +876,7 @@ namespace DrabeTo.Impressoes
         private static string GerarUrlQRCODENFCe(Venda venda)
         {
             string chaveAcesso = venda.chaveAutorizacao.Replace("NFe", string.Empty);
-            string qrCode = $"{chaveAcesso ?? string.Empty}|{2}|{venda.ambienteEmissao}|{int.Parse(venda.token)}";
+            string qrCode = $"{chaveAcesso ?? string.Empty}|{Constantes.VERSAO_QR_CODE}|{venda.ambienteEmissao}|{int.Parse(venda.token)}";
             string dados = CalcularSHA1($"{qrCode}{venda.csc}", Encoding.ASCII);
             qrCode += $"|{dados}";
             return qrCode;

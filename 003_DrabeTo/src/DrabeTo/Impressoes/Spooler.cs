@@ -25,14 +25,10 @@ namespace DrabeTo.Impressoes
         private decimal totalTributosEstadual;
         private decimal totalTributosFederal;
         private decimal totalTributosMunicipal;
-        private string conteudox;
-        private float tamanhox;
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private void ImprimirTexto(string conteudo, float tamanho, bool negrito = true)
         {
             FrmImpressao fm = new FrmImpressao(nomeImpressora, conteudo, tamanho);
-            conteudox = conteudo;
-            tamanhox = tamanho;
             fm.ImprimirTextoSpool(negrito);
         }
 
@@ -130,7 +126,7 @@ namespace DrabeTo.Impressoes
 
         private void ImprimirDadosProtocoloCancelamento(Impressao impressao, ref List<RegistroImpressaoSpool> conteudoImpressao)
         {
-            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"NFC-e {impressao.venda?.serieDocumento?.numero.ToString().PadLeft(9, '0')} Série {impressao.venda?.serieDocumento?.serie} {impressao.venda.dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}", 80)));
+            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"NFC-e {impressao.venda?.serieDocumento?.numero.ToString().PadLeft(9, '0')} Série {impressao.venda?.serieDocumento?.serie} {impressao.venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}", 80)));
             if (!string.IsNullOrWhiteSpace(impressao.venda.protocoloAutorizacao))
             {
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"Protocolo de autorização {impressao.venda.protocoloAutorizacao}", 80)));
@@ -199,7 +195,7 @@ namespace DrabeTo.Impressoes
                 }
                 conteudoImpressao.Add(new RegistroImpressaoSpool(string.Empty));
                 numeroColunas = 80;
-                conteudoImpressao.Add(new RegistroImpressaoSpool($"{Funcoes.FormatarLinha(impressao.venda.dataHoraEmissao.ToString("dd/MM/yyyy HH:mm:ss"), $"CDC:{impressao.detalhamento.documentoVinculado.cdc}", Funcoes.ObterDescricaoDocumento(impressao.venda, tipoSolucao), numeroColunas)}"));
+                conteudoImpressao.Add(new RegistroImpressaoSpool($"{Funcoes.FormatarLinha(impressao.venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA), $"CDC:{impressao.detalhamento.documentoVinculado.cdc}", Funcoes.ObterDescricaoDocumento(impressao.venda, tipoSolucao), numeroColunas)}"));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(string.Empty));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("NÃO É DOCUMENTO FISCAL", 90)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("COMPROVANTE CRÉDITO OU DÉBITO", numeroColunas)));
@@ -250,7 +246,7 @@ namespace DrabeTo.Impressoes
                 GetCabecalho(impressao?.detalhamento.empresa, conteudoImpressao);
                 conteudoImpressao.Add(new RegistroImpressaoSpool(string.Empty));
                 DocumentoVinculado documentoVinculado = impressao.detalhamento.documentoVinculado;
-                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha(documentoVinculado.emissao.ToString("dd/MM/yyyy HH:mm:ss"), $"GRG:{documentoVinculado.grg}", $"COO:{documentoVinculado.coo}", 80, false)));
+                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha(documentoVinculado.emissao.ToString(Constantes.FORMATO_DATA_HORA), $"GRG:{documentoVinculado.grg}", $"COO:{documentoVinculado.coo}", 80, false)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(string.Empty));
                 numeroColunas = 92;
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("NÃO É DOCUMENTO FISCAL", numeroColunas)));
@@ -260,8 +256,7 @@ namespace DrabeTo.Impressoes
                 Font fontedadosConsumidor = new Font("Lucida Console", 6.5F, FontStyle.Regular);
                 foreach (RegistroImpressao registroImpressao in documentoVinculado.registros)
                 {
-                    string coluna1 = registroImpressao.colunas[0];
-                    switch (coluna1)
+                    switch (registroImpressao.colunas[0])
                     {
                         case "CORTAR_PAPEL":
                             ImprimirImagemDocumento(conteudoImpressao);
@@ -315,7 +310,7 @@ namespace DrabeTo.Impressoes
                 numeroColunas = 100;
                 tipoSolucao = impressao.detalhamento.tipoSolucao;
                 GetCabecalho(impressao?.detalhamento.empresa, conteudoImpressao);
-                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"Emissão:{string.Format("{0:dd/MM/yyyy}", impressao.movimentoDiario.dataEmissao)}", $"PDV:{impressao.numeroPdv.ToString().PadLeft(3, '0')}", $"COO:{impressao.movimentoDiario.contadores.cooReducaoZ.ToString()}", 80)));
+                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"Emissão:{string.Format("{0:dd/MM/yyyy}", impressao.movimentoDiario.dataEmissao)}", $"PDV:{impressao.numeroPdv.ToString().PadLeft(3, '0')}", $"COO:{impressao.movimentoDiario.contadores.cooReducaoZ}", 80)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"MOVIMENTO DIÁRIO ({tipoSolucao})", numeroColunas)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.AlinharEsquerda($"Movimento do dia: {string.Format("{0:dd/MM/yyyy}", impressao.movimentoDiario.dataAbertura)}", numeroColunas)));
 
@@ -390,13 +385,12 @@ namespace DrabeTo.Impressoes
                 log.Info("Inicio");
                 Gerenciador.imprimindo = true;
                 List<RegistroImpressaoSpool> conteudoImpressao = new List<RegistroImpressaoSpool>();
-                bool viaCozinha = !TViaImpressao.ESTABELECIMENTO.Equals(impressao.venda.viaImpressao);
+                bool viaCliente = !TViaImpressao.ESTABELECIMENTO.Equals(impressao.venda.viaImpressao);
                 numeroColunas = 100;
-                List<string> itensImprimir = new List<string>();
                 Font fontedadosConsumidor = new Font("Lucida Console", 6.5F, FontStyle.Regular);
 
                 GetCabecalho(impressao?.detalhamento.empresa, conteudoImpressao);
-                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"{(viaCozinha ? " Via Consumidor" : "Via Estabelecimento")}", numeroColunas)));
+                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"{(viaCliente ? " Via Consumidor" : "Via Estabelecimento")}", numeroColunas)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"Conferência de Mesa {impressao.venda.identificacaoObservacaoFisco}", 90)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.GetLinhaTracejada(50), fontedadosConsumidor, false));
 
@@ -446,11 +440,10 @@ namespace DrabeTo.Impressoes
 
             cutCommand.Append((char)27);
             cutCommand.Append((char)109);
-            string screen = nomeImpressora;
-            PrintServer print_server = new PrintServer();
-            foreach (PrintQueue queue in print_server.GetPrintQueues())
+            PrintServer servidorImpressao = new PrintServer();
+            foreach (PrintQueue queue in servidorImpressao.GetPrintQueues())
             {
-                if (queue.FullName.Equals(screen))
+                if (queue.FullName.Equals(nomeImpressora))
                 {
                     queue.Refresh();
                     foreach (PrintSystemJobInfo job in queue.GetPrintJobInfoCollection())
@@ -462,22 +455,17 @@ namespace DrabeTo.Impressoes
                     }
                 }
             }
-            RawPrinterHelper.SendStringToPrinter(screen, "\r\n\r\n");
-            RawPrinterHelper.SendStringToPrinter(screen, "\r\n\r\n");
-            RawPrinterHelper.SendStringToPrinter(screen, cutCommand.ToString());
+            RawPrinterHelper.SendStringToPrinter(nomeImpressora, "\r\n\r\n");
+            RawPrinterHelper.SendStringToPrinter(nomeImpressora, "\r\n\r\n");
+            RawPrinterHelper.SendStringToPrinter(nomeImpressora, cutCommand.ToString());
         }
 
         private void AvancarPapel()
         {
-            StringBuilder cutCommand = new StringBuilder();
-
-            cutCommand.Append((char)27);
-            cutCommand.Append((char)109);
-            string screen = nomeImpressora;
-            PrintServer print_server = new PrintServer();
-            foreach (PrintQueue queue in print_server.GetPrintQueues())
+            PrintServer servidorImpressao = new PrintServer();
+            foreach (PrintQueue queue in servidorImpressao.GetPrintQueues())
             {
-                if (queue.FullName.Equals(screen))
+                if (queue.FullName.Equals(nomeImpressora))
                 {
                     queue.Refresh();
                     foreach (PrintSystemJobInfo job in queue.GetPrintJobInfoCollection())
@@ -489,8 +477,8 @@ namespace DrabeTo.Impressoes
                     }
                 }
             }
-            RawPrinterHelper.SendStringToPrinter(screen, "\r\n\r\n");
-            RawPrinterHelper.SendStringToPrinter(screen, "\r\n\r\n");
+            RawPrinterHelper.SendStringToPrinter(nomeImpressora, "\r\n\r\n");
+            RawPrinterHelper.SendStringToPrinter(nomeImpressora, "\r\n\r\n");
         }
 
         private void GetTotalizadoresNaoFiscais(Impressao impressao, ref List<RegistroImpressaoSpool> conteudoImpressao)
@@ -499,7 +487,7 @@ namespace DrabeTo.Impressoes
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("TOTALIZADORES NÃO FISCAIS", numeroColunas), fonte, false));
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Nº  Operação:", "Valor Acumulado (R$)", numeroColunas)));
             var sangria = new TotalizadorNaoFiscal("Sangria");
-            var supri = new TotalizadorNaoFiscal("Suprimento");
+            var suprimento = new TotalizadorNaoFiscal("Suprimento");
             foreach (TotalizadorNaoFiscal totalNaoFiscal in impressao.totais.totaisNaoFiscais)
             {
                 if ("SANGRIA".Equals(totalNaoFiscal.descricao.ToUpper()))
@@ -508,13 +496,13 @@ namespace DrabeTo.Impressoes
                 }
                 else if ("SUPRIMENTO".Equals(totalNaoFiscal.descricao.ToUpper()))
                 {
-                    supri = totalNaoFiscal;
+                    suprimento = totalNaoFiscal;
                 }
             }
-            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"{sangria.id}  {sangria.descricao}", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSangria, 2)}", numeroColunas), fonte, false));
-            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"{supri.id}  {supri.descricao}", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento, 2)}", numeroColunas), fonte, false));
+            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"{sangria.id}  {sangria.descricao}", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSangria, Constantes.NUMERO_DECIMAIS_VALOR)}", numeroColunas), fonte, false));
+            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"{suprimento.id}  {suprimento.descricao}", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento, Constantes.NUMERO_DECIMAIS_VALOR)}", numeroColunas), fonte, false));
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.GetLinhaTracejada(50), fonte, false));
-            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Total Operações Não Fiscais", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento + impressao.totais.totalSangriaSuprimento.totalSangria, 2)}", numeroColunas), fonte, false));
+            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Total Operações Não Fiscais", $"{Funcoes.FormatarDecimal(impressao.totais.totalSangriaSuprimento.totalSuprimento + impressao.totais.totalSangriaSuprimento.totalSangria, Constantes.NUMERO_DECIMAIS_VALOR)}", numeroColunas), fonte, false));
         }
 
         private void GetIcms(Impressao impressao, ref List<RegistroImpressaoSpool> conteudoImpressao)
@@ -522,18 +510,18 @@ namespace DrabeTo.Impressoes
             Font fonte = new Font("Lucida Console", 6.5F, FontStyle.Regular);
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("ICMS", numeroColunas), fonte, false));
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Totalizador:", "Base Cálculo", "Imposto (R$)", numeroColunas), fonte, false));
-            decimal valorImposto;
+            decimal valorBaseCalculo;
             decimal valorIcms;
-            valorImposto = valorIcms = 0;
+            valorBaseCalculo = valorIcms = 0;
             foreach (AliquotaMovimentoDiario aliquotaMovimentoDiario in impressao.movimentoDiario.aliquotas)
             {
                 decimal imposto = aliquotaMovimentoDiario.aliquota.valor / 100 * aliquotaMovimentoDiario.baseCalculo;
-                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"{aliquotaMovimentoDiario.aliquota.id.ToString().PadLeft(2, '0')}T{aliquotaMovimentoDiario.aliquota.valor.ToString().PadLeft(2, '0')}%", $"{Funcoes.FormatarDecimal(aliquotaMovimentoDiario.baseCalculo, 2)}", $"{Funcoes.FormatarDecimal(imposto, 2)}", numeroColunas), fonte, false));
-                valorImposto += aliquotaMovimentoDiario.baseCalculo;
+                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha($"{aliquotaMovimentoDiario.aliquota.id.ToString().PadLeft(2, '0')}T{aliquotaMovimentoDiario.aliquota.valor.ToString().PadLeft(2, '0')}%", $"{Funcoes.FormatarDecimal(aliquotaMovimentoDiario.baseCalculo, Constantes.NUMERO_DECIMAIS_VALOR)}", $"{Funcoes.FormatarDecimal(imposto, Constantes.NUMERO_DECIMAIS_VALOR)}", numeroColunas), fonte, false));
+                valorBaseCalculo += aliquotaMovimentoDiario.baseCalculo;
                 valorIcms += imposto;
             }
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.GetLinhaTracejada(50), fonte, false));
-            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Total ICMS:", $"{Funcoes.FormatarDecimal(valorImposto, 2)}", $"{Funcoes.FormatarDecimal(valorIcms, 2)}", numeroColunas), fonte, false));
+            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Total ICMS:", $"{Funcoes.FormatarDecimal(valorBaseCalculo, Constantes.NUMERO_DECIMAIS_VALOR)}", $"{Funcoes.FormatarDecimal(valorIcms, Constantes.NUMERO_DECIMAIS_VALOR)}", numeroColunas), fonte, false));
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Não Tributados", "Valor Acumulado (R$)", numeroColunas), fonte, false));
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Substituição =", $"{impressao.movimentoDiario.icms.valorSubstituicao.ToString("0.00")}", numeroColunas), fonte, false));
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Isento =", $"{impressao.movimentoDiario.icms.valorIsento.ToString("0.00")}", numeroColunas), fonte, false));
@@ -622,7 +610,7 @@ namespace DrabeTo.Impressoes
             else
             {
                 string nomeRazao = string.IsNullOrWhiteSpace(cliente.nomeRazao) ? string.Empty : cliente.nomeRazao.Trim();
-                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"CONSUMIDOR {(14.Equals(cliente?.cpfCnpj?.Length) ? "CNPJ" : "CPF")}" + $" : {Funcoes.FormatarCPFCNPJ(cliente?.cpfCnpj)}", 80)));
+                conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"CONSUMIDOR {(Constantes.TAMANHO_CNPJ.Equals(cliente?.cpfCnpj?.Length) ? "CNPJ" : "CPF")}" + $" : {Funcoes.FormatarCPFCNPJ(cliente?.cpfCnpj)}", 80)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"{nomeRazao}", 80)));
                 if (!string.IsNullOrWhiteSpace(cliente.endereco))
                 {
@@ -650,7 +638,7 @@ namespace DrabeTo.Impressoes
             else
             {
                 string nomeRazao = string.IsNullOrWhiteSpace(cliente.nomeRazao) ? string.Empty : cliente.nomeRazao.Trim();
-                conteudoImpressao = Funcoes.AlinharEsquerda($"CONSUMIDOR {(14.Equals(cliente?.cpfCnpj?.Length) ? "\r\nCNPJ" : "CPF")}" + $" : {Funcoes.FormatarCPFCNPJ(cliente?.cpfCnpj)}", numeroColunas);
+                conteudoImpressao = Funcoes.AlinharEsquerda($"CONSUMIDOR {(Constantes.TAMANHO_CNPJ.Equals(cliente?.cpfCnpj?.Length) ? "\r\nCNPJ" : "CPF")}" + $" : {Funcoes.FormatarCPFCNPJ(cliente?.cpfCnpj)}", numeroColunas);
                 conteudoImpressao += Funcoes.AlinharEsquerda($"{nomeRazao}", numeroColunas);
                 if (!string.IsNullOrWhiteSpace(cliente.endereco))
                 {
@@ -673,7 +661,7 @@ namespace DrabeTo.Impressoes
         public void GetProtocoloAutorizacao(Venda venda, ref List<RegistroImpressaoSpool> conteudoImpressao)
         {
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"Protocolo de autorização {venda.protocoloAutorizacao}", numeroColunas + 3)));
-            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"Data de autorização {venda.dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss")}", numeroColunas + 6)));
+            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"Data de autorização {venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO)}", numeroColunas + 6)));
             conteudoImpressao.Add(new RegistroImpressaoSpool(string.Empty));
         }
 
@@ -721,12 +709,11 @@ namespace DrabeTo.Impressoes
             decimal valorAcrescimoItens = 0;
             decimal valorDescontoItens = 0;
             int i = 0;
-            int qtdItensVendidos = 0;
             foreach (VendaItem item in venda.itens)
             {
                 if (!item.cancelado || preVenda)
                 {
-                    bool itemHomologacao = !preVenda && i == 0 && !TSolucao.SAT.Equals(tipoSolucao) && 2.Equals(venda.ambienteEmissao);
+                    bool itemHomologacao = !preVenda && i == 0 && !TSolucao.SAT.Equals(tipoSolucao) && Constantes.AMBIENTE_HOMOLOGACAO.Equals(venda.ambienteEmissao);
                     ObterDadosItem(item, ref conteudoImpressao, itemHomologacao);
 
                     i++;
@@ -755,7 +742,6 @@ namespace DrabeTo.Impressoes
                         decimal totalRateio = item.totalRateioAcrescimo - item.totalRateioDesconto;
                         conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.FormatarLinha("Rateio de " + (totalRateio > 0 ? "acréscimo" : "desconto") + " sobre subtotal", totalRateio.ToString("0.00"), 80), false));
                     }
-                    qtdItensVendidos++;
                 }
             }
             var fonteTotais = new Font("Lucida Console", 6.5F, FontStyle.Regular);
@@ -921,7 +907,7 @@ namespace DrabeTo.Impressoes
         private void GetDetalhamentoSAT(Impressao impressao, ref List<RegistroImpressaoSpool> conteudoImpressao)
         {
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"SAT Nº {impressao?.detalhamento?.numeroSerie}", 100)));
-            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar(impressao?.venda.dataHoraEmissao.ToString("dd/MM/yyyy - HH:mm:ss"), 100)));
+            conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar(impressao?.venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_TRACO), 100)));
         }
 
         private void GetTotaisSAT(Venda venda, ref List<RegistroImpressaoSpool> conteudoImpressao, decimal totalProdutos, decimal valorAcrescimoItens, decimal valorDescontoItens)
@@ -998,10 +984,10 @@ namespace DrabeTo.Impressoes
         {
             if (impressao.venda.emitidoHomologacao)
             {
-                conteudoImpressao.Add(new RegistroImpressaoSpool($"{string.Empty}"));
+                conteudoImpressao.Add(new RegistroImpressaoSpool(string.Empty));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("EMITIDO EM AMBIENTE DE HOMOLOGAÇÃO", 75)));
                 conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("SEM VALOR FISCAL", 100)));
-                conteudoImpressao.Add(new RegistroImpressaoSpool($"{string.Empty}"));
+                conteudoImpressao.Add(new RegistroImpressaoSpool(string.Empty));
             }
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar("Consulte pela chave de acesso em", 85)));
             conteudoImpressao.Add(new RegistroImpressaoSpool(Funcoes.Centralizar($"{impressao.detalhamento?.urlSefaz.Replace("http://", "")}", 85)));

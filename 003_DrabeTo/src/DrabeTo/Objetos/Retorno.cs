@@ -1,3 +1,5 @@
+using DrabeTo.Utils;
+
 namespace DrabeTo.Objetos
 {
     public class Retorno
@@ -7,7 +9,7 @@ namespace DrabeTo.Objetos
 
         public Retorno()
         {
-            codigo = 1; //Sucesso
+            codigo = Constantes.COD_SUCESSO;
             mensagem = string.Empty;
         }
 
@@ -28,7 +30,7 @@ namespace DrabeTo.Objetos
         /// <returns></returns>
         public bool ValidarSucessoRetorno()
         {
-            return ValidarSucessoRetorno(1);
+            return ValidarSucessoRetorno(Constantes.COD_SUCESSO);
         }
         public bool ValidarSucessoRetorno(int codigoEsperado)
         {

@@ -16,7 +16,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
-using System.Windows.Forms;
 using ZXing;
 using ZXing.Common;
 using ZXing.QrCode.Internal;
@@ -63,12 +62,12 @@ namespace DrabeTo.Utils
         public static string GetIPLocal()
         {
             string retorno = string.Empty;
-            string ipServico = System.Configuration.ConfigurationManager.AppSettings["ipServico"];
+            string ipServico = ConfigurationManager.AppSettings["ipServico"];
             foreach (IPAddress item in Dns.GetHostEntry(Dns.GetHostName()).AddressList)
             {
                 if (AddressFamily.InterNetwork.Equals(item.AddressFamily))
                 {
-                    if (!"127.0.0.1".Equals(ipServico) && ipServico == item.ToString())
+                    if (!Constantes.IP_LOCAL.Equals(ipServico) && ipServico == item.ToString())
                         return item.ToString();
 
                     if (string.IsNullOrWhiteSpace(retorno)&& item.ToString().StartsWith("192.168"))
@@ -76,7 +75,7 @@ namespace DrabeTo.Utils
                 }
             }
             if (!string.IsNullOrWhiteSpace(retorno)) return retorno;
-            return "127.0.0.1";
+            return Constantes.IP_LOCAL;
         }
         /// <summary>
         /// Formata um determinado Cpf ou Cnpj
@@ -86,8 +85,7 @@ namespace DrabeTo.Utils
         public static string FormatarCPFCNPJ(string cpfCnpj)
         {
             if (string.IsNullOrWhiteSpace(cpfCnpj)) return string.Empty;
-            int QUANTIDADE_DIGITOS_CNPJ = 14;
-            return QUANTIDADE_DIGITOS_CNPJ.Equals(cpfCnpj?.Length)
+            return Constantes.TAMANHO_CNPJ.Equals(cpfCnpj?.Length)
                 ? FormatarCNPJ(cpfCnpj)
                 : FormatarCPF(cpfCnpj);
         }
@@ -112,7 +110,7 @@ namespace DrabeTo.Utils
         /// <returns></returns>
         public static decimal CalcularTotaisTributos(decimal valorItem, decimal valorTipoTributo)
         {
-            return FormatarDecimal(valorItem * (valorTipoTributo / 100), 2);  //Formatar em duas casas decimais
+            return FormatarDecimal(valorItem * (valorTipoTributo / 100), Constantes.NUMERO_DECIMAIS_VALOR);
         }
         /// <summary>
         /// Retorna a versão atual do aplicativo em execução
@@ -132,13 +130,13 @@ namespace DrabeTo.Utils
         {
             try
             {
-                CultureInfo cultura = System.Globalization.CultureInfo.CurrentCulture;
-                char sepraradorDecimais = Convert.ToChar(cultura.NumberFormat.CurrencyDecimalSeparator);
-                string[] separaPorDecimais = valor.ToString(cultura).Split(sepraradorDecimais);
-                string valorPadrao = separaPorDecimais[0] + sepraradorDecimais;
+                CultureInfo cultura = CultureInfo.CurrentCulture;
+                char separadorDecimais = Convert.ToChar(cultura.NumberFormat.CurrencyDecimalSeparator);
+                string[] separaPorDecimais = valor.ToString(cultura).Split(separadorDecimais);
+                string valorPadrao = separaPorDecimais[0] + separadorDecimais;
                 if (separaPorDecimais.Length > 1)
 
-                    valorPadrao += separaPorDecimais[1].ToString().PadRight(numeroDecimais, '0').Substring(0, numeroDecimais);
+                    valorPadrao += separaPorDecimais[1].PadRight(numeroDecimais, '0').Substring(0, numeroDecimais);
                 else
                     valorPadrao += "0".PadRight(numeroDecimais, '0');
                 return Convert.ToDecimal(valorPadrao);
@@ -209,7 +207,7 @@ namespace DrabeTo.Utils
         /// <returns></returns>
         public static string ObterDiretorioLocal()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory.ToString();
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
             ValidarContraBarraDiretorio(ref dir);
             return dir;
         }
@@ -229,16 +227,16 @@ namespace DrabeTo.Utils
         /// </summary>
         /// <param name="valorEsquerda"></param>
         /// <param name="valorCentro"></param>
-        /// <param name="valorDireira"></param>
+        /// <param name="valorDireita"></param>
         /// <param name="colunasDocumento"></param>
         /// <param name="quebraLinha"></param>
         /// <returns></returns>
-        public static string FormatarLinha(string valorEsquerda, string valorCentro, string valorDireira, int colunasDocumento, bool quebraLinha = false)
+        public static string FormatarLinha(string valorEsquerda, string valorCentro, string valorDireita, int colunasDocumento, bool quebraLinha = false)
         {
             valorCentro = Centralizar(valorCentro, colunasDocumento);
             string linha = valorEsquerda
-                         + valorCentro.Substring(valorEsquerda.Length, colunasDocumento - valorEsquerda.Length - valorDireira.Length)
-                         + valorDireira;
+                         + valorCentro.Substring(valorEsquerda.Length, colunasDocumento - valorEsquerda.Length - valorDireita.Length)
+                         + valorDireita;
             return quebraLinha ? linha + "\r\n" : linha;
         }
         /// <summary>
@@ -363,8 +361,8 @@ namespace DrabeTo.Utils
         {
             try
             {
-                char tracejado = ' ';
-                return tracejado.Equals(linha[0]);
+                char espaco = ' ';
+                return espaco.Equals(linha[0]);
             }
             catch (Exception) { return false; }
         }
@@ -466,7 +464,7 @@ namespace DrabeTo.Utils
         /// <returns></returns>
         public static string GerarQRCODESAT(Venda venda)
         {
-            return $"{venda?.chaveAutorizacao ?? string.Empty}|{venda.dataHoraEmissao:yyyyMMddHHmmss}|{FormatarDecimalEUA(venda.totalLiquido)}|" +
+            return $"{venda?.chaveAutorizacao ?? string.Empty}|{venda.dataHoraEmissao.ToString(Constantes.FORMATO_DATA_HORA_SAT)}|{FormatarDecimalEUA(venda.totalLiquido)}|" +
                          $"{venda.cliente?.cpfCnpj ?? string.Empty}|{venda.assinaturaQrCode}";
         }
         /// <summary>
@@ -493,17 +491,6 @@ namespace DrabeTo.Utils
             try
             {
                 //Gravação de QRCODE
-                EncodingOptions encodingOptions =  new EncodingOptions { Width = 600, Height = 600, Margin = 0 };
-               
-                var write2 = new BarcodeWriter();
-                TextBox conteudoQrCode = new TextBox();
-                conteudoQrCode.Text = conteudo;
-                conteudoQrCode.Font = new Font("Arial", 10, FontStyle.Bold);
-
-                write2.Options = encodingOptions;
-                write2.Format = BarcodeFormat.QR_CODE;
-                Bitmap rr = new Bitmap(write2.Write(conteudoQrCode.Text), 600, 600);
-
                 QRCodeEncoder encoder = new QRCodeEncoder(); 
                 encoder.QRCodeBackgroundColor = Color.White;
                 encoder.QRCodeForegroundColor = Color.Black;
@@ -512,7 +499,7 @@ namespace DrabeTo.Utils
                 encoder.QRCodeScale = 2;
                 encoder.QRCodeVersion = versaoQRCode;
                 encoder.QRCodeErrorCorrect = ERROR_CORRECTION.M;
-                return encoder.Encode(conteudoQrCode.Text);
+                return encoder.Encode(conteudo);
             }
             catch (Exception)
             {
@@ -545,10 +532,10 @@ namespace DrabeTo.Utils
         private static string GerarQRCODENFCeContingencia(Impressao impressao)
         {
             string urlSefaz = impressao.detalhamento.urlSefazConsulta;
-            string qrCode = GerarUrlQRCODENFCeContigencia(impressao.venda);
+            string qrCode = GerarUrlQRCODENFCeContingencia(impressao.venda);
             return $"{urlSefaz}?p={qrCode}";
         }
-        private static string GerarUrlQRCODENFCeContigencia(Venda venda)
+        private static string GerarUrlQRCODENFCeContingencia(Venda venda)
         {
             try
             {
@@ -557,9 +544,9 @@ namespace DrabeTo.Utils
                 string diaEmissao = venda.dataHoraEmissao.Day.ToString("00");
                 //TOTAL AUTORIZADO FORMATADO NO MODELO AMERICANO
                 string totalFormatado = Funcoes.FormatarDecimalEUA(venda.valorTotalAutorizado);
-                string diggestValue = Funcoes.ConverteStringParaHexadecimalQrCode(venda.digitValue, true);
+                string digestValue = Funcoes.ConverteStringParaHexadecimalQrCode(venda.digitValue, true);
                
-                string url = $"{(chave ?? string.Empty)}|2|{venda.ambienteEmissao}|{diaEmissao}|{totalFormatado}|{diggestValue}|{int.Parse(venda.token)}";
+                string url = $"{(chave ?? string.Empty)}|{Constantes.VERSAO_QR_CODE}|{venda.ambienteEmissao}|{diaEmissao}|{totalFormatado}|{digestValue}|{int.Parse(venda.token)}";
                 string hashSha1 = CalcularSHA1($"{url}{venda.csc}", Encoding.ASCII);
                 url += $"|{hashSha1}";
                 return url;
@@ -596,10 +583,8 @@ namespace DrabeTo.Utils
         {
 
             string chave = venda.chaveAutorizacao.Replace("NFe", string.Empty);
-             //CSC UTILIZADO NA CRIPTOGRAFIA
-            string cscUtilizado = venda.csc;
             //FORMATAÇÃO CONFORME DOCUMENTO TÉCNICO
-            string url = $"{(chave ?? string.Empty)}|2|{venda.ambienteEmissao}|{int.Parse(venda.token)}";
+            string url = $"{(chave ?? string.Empty)}|{Constantes.VERSAO_QR_CODE}|{venda.ambienteEmissao}|{int.Parse(venda.token)}";
             string hashSha1 = CalcularSHA1($"{url}{venda.csc}", Encoding.ASCII);
             url += $"|{hashSha1}";
             return url;
@@ -614,9 +599,9 @@ namespace DrabeTo.Utils
         {
             try
             {
-                byte[] byt = enc.GetBytes(text);
+                byte[] bytes = enc.GetBytes(text);
                 SHA1CryptoServiceProvider sha1Cripto = new SHA1CryptoServiceProvider();
-                return BitConverter.ToString(sha1Cripto.ComputeHash(byt)).Replace("-", "");
+                return BitConverter.ToString(sha1Cripto.ComputeHash(bytes)).Replace("-", "");
             }
             catch (Exception ex)
             {
@@ -634,17 +619,12 @@ namespace DrabeTo.Utils
             try
             {
                 //Gravação de código de barras
-
-                TextBox conteudoQrCode = new TextBox();
-                conteudoQrCode.Text = conteudo;
-                conteudoQrCode.Font = new Font("Arial", 10);
-               
                 EncodingOptions encodingOptions = new EncodingOptions { Width = width, Height = height, Margin = 0, PureBarcode = true };
                
                 var write = new BarcodeWriter();
                 write.Options = encodingOptions;
                 write.Format = BarcodeFormat.CODE_128;
-                return new Bitmap(write.Write(conteudoQrCode.Text), width, height);
+                return new Bitmap(write.Write(conteudo), width, height);
             }
             catch
             {

@@ -73,14 +73,13 @@ namespace DrabeTo.Utils
                                 documentoAserImpresso.impressora.ImprimirPreVenda(documentoAserImpresso.impressao);
                                 break;
                             default:
-                                log.Info($"Tipo desconhecido => {documentoAserImpresso.tipo.ToString()}");
+                                log.Info($"Tipo desconhecido => {documentoAserImpresso.tipo}");
                                 break;
                         }
                     }
                     catch (Exception ex)
                     {
                         log.Error(ex);
-                        string mensagem = ex.Message;
                     }
                 }
                 //Realiza o controle de Tempo para validar a fila de impressão
@@ -95,7 +94,7 @@ namespace DrabeTo.Utils
         /// <param name="tipoImpressao"></param>
         public static void AdicionarDocumentoFila(TipoImpressao tipoImpressao)
         {
-            log.Debug($"Documentos na fila => {filaImpressao.Count} - Adicionado {tipoImpressao.tipo.ToString()}");
+            log.Debug($"Documentos na fila => {filaImpressao.Count} - Adicionado {tipoImpressao.tipo}");
             lock (filaImpressao)
                 filaImpressao.Add(tipoImpressao);
             log.Debug($"Documentos na fila atualizada => {filaImpressao.Count}");
