@@ -172,11 +172,11 @@ namespace Atualizador.Objetos
         /// </summary>
         public override bool Equals(object obj)
         {
-            var inscricao = obj as Pdv;
+            var pdv = obj as Pdv;
 
-            if (inscricao != null)
+            if (pdv != null)
             {
-                return id.Equals(inscricao.id);
+                return id.Equals(pdv.id);
             }
 
             return false;
