@@ -123,39 +123,39 @@ namespace DrabeTo
 			item.totalRateioDesconto = 2.30M;
 			item.unidade = "UND";
 
-			VendaItem item2;
+			VendaItem itemTributado;
 
-			item2 = new VendaItem();
-			item2.valorOutrasDespesas = System.Decimal.Zero;
-			item2.valorUnitario = 40;
-			item2.valorDesconto = 3;
-			item2.quantidade = 3;
-			item2.totalRateioDesconto = 6.70M;
-			item2.unidade = "PACOTE";
-			item2.descricao = "PRODUTO TRIB 07% SAT";
-			item2.codigo = "89102";
+			itemTributado = new VendaItem();
+			itemTributado.valorOutrasDespesas = System.Decimal.Zero;
+			itemTributado.valorUnitario = 40;
+			itemTributado.valorDesconto = 3;
+			itemTributado.quantidade = 3;
+			itemTributado.totalRateioDesconto = 6.70M;
+			itemTributado.unidade = "PACOTE";
+			itemTributado.descricao = "PRODUTO TRIB 07% SAT";
+			itemTributado.codigo = "89102";
 			v.itens = new List<VendaItem>();
 			v.itens.Add( item );
-			v.itens.Add( item2 );
+			v.itens.Add( itemTributado );
 
 			FormaPagamento formaPagamento = new FormaPagamento();
 			formaPagamento.descricao = "CHEQUE";
 			formaPagamento.tipo = new TipoFormaPagamento( "02", "Cheque" );
 
-			FormaPagamento formaPagamento1 = new FormaPagamento();
-			formaPagamento1.descricao = "DINHEIRO";
-			formaPagamento1.tipo = new TipoFormaPagamento( "01", "Dinheiro" );
+			FormaPagamento formaPagamentoDinheiro = new FormaPagamento();
+			formaPagamentoDinheiro.descricao = "DINHEIRO";
+			formaPagamentoDinheiro.tipo = new TipoFormaPagamento( "01", "Dinheiro" );
 
 			VendaFinanceiro financeiro = new VendaFinanceiro();
 			financeiro.formaPagamento = formaPagamento;
 			financeiro.valor = 3000;
 
-			VendaFinanceiro financeiro1 = new VendaFinanceiro();
-			financeiro1.formaPagamento = formaPagamento1;
-			financeiro1.valor = 750;
+			VendaFinanceiro financeiroDinheiro = new VendaFinanceiro();
+			financeiroDinheiro.formaPagamento = formaPagamentoDinheiro;
+			financeiroDinheiro.valor = 750;
 			v.financeiro = new List<VendaFinanceiro>();
 			v.financeiro.Add( financeiro );
-			v.financeiro.Add( financeiro1 );
+			v.financeiro.Add( financeiroDinheiro );
 
 			Detalhamento d = new Detalhamento();
 			d.urlSefaz = "http://www.fazenda.pr.gov.br/";
